@@ -297,8 +297,8 @@ namespace ZensaNoLibrary {
                 newLine.X1 = LastX;
                 newLine.Y1 = LastY;
                 newLine.X2 = CurrentLeft;
-                // Y grows downward in a Canvas, so larger values are drawn lower here.
-                newLine.Y2 = DataCollection[iLoop].DataPoint * TranslationFactor;
+                // Y grows downward in a Canvas, so the value is measured up from the bottom, as Bar does.
+                newLine.Y2 = this.Height - DataCollection[iLoop].DataPoint * TranslationFactor;
                 LastX = newLine.X2;
                 LastY = newLine.Y2;
                 if (iLoop > 0) {
@@ -310,10 +310,12 @@ namespace ZensaNoLibrary {
         }
         /// <summary>
         /// Repeats the PrepForChart scan but along the other axis: values are scaled to the width
-        /// and bars stacked down the height. It does not move or hide the pie host.
+        /// and bars stacked down the height. Like PrepForChart, it moves and hides the pie host.
         /// </summary>
         private void RenderHorizontalBarChart() {
             ItemStackPanel.Children.Clear();
+            PieChartItemsControl.SetValue(Canvas.LeftProperty, -5000.0);
+            PieChartItemsControl.Opacity = 0;
             HightestValue = DataCollection[0].DataPoint;
             for (int iLoop = 0; iLoop < DataCollection.Count; iLoop++) {
                 if (DataCollection[iLoop].DataPoint > HightestValue) {
@@ -342,9 +344,9 @@ namespace ZensaNoLibrary {
                 Ellipse newEllipse = new Ellipse();
                 newEllipse.Height = BarWidth;
                 newEllipse.Width = BarWidth;
-                // The point's top is its scaled value less its own height, measured from the top
-                // of the canvas.
-                newEllipse.SetValue(Canvas.TopProperty, DataCollection[iLoop].DataPoint * TranslationFactor - newEllipse.Height);
+                // The point's top is its scaled value measured up from the bottom of the canvas,
+                // as Bar does.
+                newEllipse.SetValue(Canvas.TopProperty, this.Height - DataCollection[iLoop].DataPoint * TranslationFactor);
                 newEllipse.SetValue(Canvas.LeftProperty, CurrentLeft);
                 newEllipse.Fill = new SolidColorBrush(Colors.Blue);
                 ItemStackPanel.Children.Add(newEllipse);
@@ -368,10 +370,10 @@ namespace ZensaNoLibrary {
         }
         //Pie Chart Specific Routines
         private double ItemSlicePointSin(double DesiredRadius, double Angle) {
-            return DesiredRadius * Math.Sin((Angle * 2) * Math.PI);
+            return CenterX + DesiredRadius * Math.Sin(Angle * Math.PI / 180);
         }
         private double ItemSlicePointCos(double DesiredRadius, double Angle) {
-            return -(DesiredRadius * Math.Cos((Angle * 2) * Math.PI));
+            return CenterY - DesiredRadius * Math.Cos(Angle * Math.PI / 180);
         }
         /// <summary>
         /// Needs a non-zero total of values, since the degrees per unit are 360 divided by the
@@ -381,6 +383,7 @@ namespace ZensaNoLibrary {
             PrepForChart();
             PieChartItemsControl.SetValue(Canvas.LeftProperty, 0.0);
             PieChartItemsControl.Opacity = 1;
+            MySlices.Clear();
             double DataTotal = 0;
             for (int iLoop = 0; iLoop < DataCollection.Count; iLoop++) {
                 DataTotal = DataTotal + DataCollection[iLoop].DataPoint;
@@ -388,20 +391,17 @@ namespace ZensaNoLibrary {
             // With values 1, 1 and 2 the total is 4, so each unit is 90 degrees and the slices
             // span 90, 90 and 180.
             double Degrees = 360 / DataTotal;
+            double ThisDegree = 0;
             for (int iLoop = 0; iLoop < DataCollection.Count; iLoop++) {
                 //Degree and Angle Calculation
                 double ShowDegree = DataCollection[iLoop].DataPoint * Degrees;
-                double ThisDegree = 0;
-                if (iLoop == 0) {
-                    ThisDegree = 0;
-                } else {
-                    // The start of a slice comes from the previous item's value only, not from a
-                    // running sum of all earlier values.
-                    ThisDegree = DataCollection[iLoop - 1].DataPoint * Degrees;
+                // Each slice starts where the running sum of all earlier slices ends.
+                if (iLoop > 0) {
+                    ThisDegree = ThisDegree + DataCollection[iLoop - 1].DataPoint * Degrees;
                 }
-                //Slice Point Calculations
-                double tempSinValue = ItemSlicePointSin(Radius, ShowDegree);
-                double tempCosValue = ItemSlicePointCos(Radius, ShowDegree);
+                //Slice Point Calculations: the arc runs from its end, at start plus span, back to its start
+                double tempSinValue = ItemSlicePointSin(Radius, ThisDegree + ShowDegree);
+                double tempCosValue = ItemSlicePointCos(Radius, ThisDegree + ShowDegree);
                 // The arc's large-arc flag is 1 only for a span beyond 180 degrees, so a slice of
                 // exactly 180 uses the small arc.
                 double LargeFlag = ShowDegree > 180 ? 1 : 0;

@@ -1,0 +1,19 @@
+namespace ZensaNoLibrary
+{
+    /// <summary>
+    /// One pie slice: Data is the path markup that the chart's SliceTemplate binds to.
+    /// </summary>
+    public class Slice
+    {
+        public Slice(string data, string centerY, string centerX)
+        {
+            Data = data;
+            CenterY = centerY;
+            CenterX = centerX;
+        }
+
+        public string Data { get; set; }
+        public string CenterY { get; set; }
+        public string CenterX { get; set; }
+    }
+}
