@@ -267,6 +267,7 @@ namespace System.Windows.Browser
     {
         public void Navigate(Uri navigateToUri) { Application.Print("navigate " + navigateToUri.OriginalString + " _self"); }
         public void Navigate(Uri navigateToUri, string target) { Application.Print("navigate " + navigateToUri.OriginalString + " " + target); }
+        public void NavigateToBookmark(string bookmark) { Application.Print("navigate #" + bookmark); }
         public object Eval(string code) { Application.Print("eval " + code); return null; }
         public void Alert(string alertText) { Application.Print("alert " + alertText); }
     }
