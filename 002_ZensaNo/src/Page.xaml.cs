@@ -17,12 +17,12 @@ namespace ZensaNo
         /// instance after another demonstration replaces it in the test area.
         /// </summary>
         public UTSP001 UTSP001Instance = null;
-        public UTSP002 UTSP002Instance = null;
-        public UTSP003 UTSP003Instance = null;
-        public UTSP004 UTSP004Instance = null;
-        public UTSP005 UTSP005Instance = null;
+        public HSLUnitTest.UseCases.SLRoutedEvents UTSP002Instance = null;
+        public HSLUnitTest.UseCases.DialControlTest UTSP003Instance = null;
+        public HSLUnitTest.UseCases.PixelShadersTest UTSP004Instance = null;
+        public BlankTest UTSP005Instance = null;
         public UTSP006 UTSP006Instance = null;
-        public UTSP007 UTSP007Instance = null;
+        public ZensaNo.UserCases.MouseWheelTest UTSP007Instance = null;
         public MouseWheel MyMouseWheel = null;
         public UTSP008 UTSP008Instance = null;
         public UTSP009 UTSP009Instance = null;
@@ -48,7 +48,7 @@ namespace ZensaNo
 
         private void UTSP002ExecuteBtn_Click(object sender, RoutedEventArgs e)
         {
-            UTSP002Instance = new UTSP002();
+            UTSP002Instance = new HSLUnitTest.UseCases.SLRoutedEvents();
             UTSP002Instance.Width = 400;
             UTSP002Instance.Height = 300;
             TestLocation.Children.Clear();
@@ -58,7 +58,7 @@ namespace ZensaNo
 
         private void UTSP003ExecuteBtn_Click(object sender, RoutedEventArgs e)
         {
-            UTSP003Instance = new UTSP003();
+            UTSP003Instance = new HSLUnitTest.UseCases.DialControlTest();
             UTSP003Instance.Width = 400;
             UTSP003Instance.Height = 300;
             TestLocation.Children.Clear();
@@ -68,7 +68,7 @@ namespace ZensaNo
 
         private void UTSP004ExecuteBtn_Click(object sender, RoutedEventArgs e)
         {
-            UTSP004Instance = new UTSP004();
+            UTSP004Instance = new HSLUnitTest.UseCases.PixelShadersTest();
             UTSP004Instance.Width = 400;
             UTSP004Instance.Height = 300;
             TestLocation.Children.Clear();
@@ -78,7 +78,7 @@ namespace ZensaNo
 
         private void UTSP005ExecuteBtn_Click(object sender, RoutedEventArgs e)
         {
-            UTSP005Instance = new UTSP005();
+            UTSP005Instance = new BlankTest();
             UTSP005Instance.Width = 400;
             UTSP005Instance.Height = 300;
             TestLocation.Children.Clear();
@@ -119,7 +119,7 @@ namespace ZensaNo
             // "Xaml1" and the two method names must match the plug-in element and the
             // ScriptableMember methods below, or wheel events reach nothing.
             MyMouseWheel = new MouseWheel("Xaml1", "Page.MouseWheelUp", "Page.MouseWheelDown");
-            UTSP007Instance = new UTSP007();
+            UTSP007Instance = new ZensaNo.UserCases.MouseWheelTest();
             UTSP007Instance.Width = 400;
             UTSP007Instance.Height = 300;
             TestLocation.Children.Clear();

@@ -275,16 +275,19 @@ namespace ZensaNo
             {
                 return;
             }
-            tmpImg.Buffer = new byte[stream.Length];
-            for (int i = 0; i < stream.Length; i++)
+            // The file is decoded, so the picture comes out at its own size whatever the control's.
+            BigGustave.Png png = BigGustave.Png.Open(stream);
+            tmpImg = new EditableImage(png.Width, png.Height);
+            ei = new EditableImage(png.Width, png.Height);
+            for (int i = 0; i < png.Width * png.Height; i++)
             {
-                int b = stream.ReadByte();
-                tmpImg.Buffer[i] = (byte)b;
+                BigGustave.Pixel p = png.GetPixel(i % png.Width, i / png.Width);
+                tmpImg.SetPixel(i % png.Width, i / png.Width, p.R, p.G, p.B, p.A);
             }
 
-            for (int row = 0; row < this._height; row++)
+            for (int row = 0; row < png.Height; row++)
             {
-                for (int col = 0; col < this._width; col++)
+                for (int col = 0; col < png.Width; col++)
                 {
                     Color pixel = tmpImg.GetPixel(col, row);
                     Color gray = MakeGrayscale(pixel);

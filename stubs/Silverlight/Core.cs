@@ -75,6 +75,7 @@ namespace System.Windows
             for (Type t = owner; t != null; t = t.BaseType)
             {
                 DependencyProperty dp;
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 if (All.TryGetValue(t.FullName + "." + name, out dp)) return dp;
             }
             return null;
@@ -372,8 +373,8 @@ namespace System.Windows
             double dw = Math.Max(0, DesiredSize.Width - m.Left - m.Right), dh = Math.Max(0, DesiredSize.Height - m.Top - m.Bottom);
             double aw = !double.IsNaN(Width) ? Width : HorizontalAlignment == HorizontalAlignment.Stretch ? Math.Max(w, dw) : dw;
             double ah = !double.IsNaN(Height) ? Height : VerticalAlignment == VerticalAlignment.Stretch ? Math.Max(h, dh) : dh;
-            double x = HorizontalAlignment == HorizontalAlignment.Center ? (w - aw) / 2 : HorizontalAlignment == HorizontalAlignment.Right ? w - aw : 0;
-            double y = VerticalAlignment == VerticalAlignment.Center ? (h - ah) / 2 : VerticalAlignment == VerticalAlignment.Bottom ? h - ah : 0;
+            double x = HorizontalAlignment == HorizontalAlignment.Left ? 0 : HorizontalAlignment == HorizontalAlignment.Right ? w - aw : (w - aw) / 2;
+            double y = VerticalAlignment == VerticalAlignment.Top ? 0 : VerticalAlignment == VerticalAlignment.Bottom ? h - ah : (h - ah) / 2;
             Offset = new Point(slot.X + m.Left + Math.Max(0, x), slot.Y + m.Top + Math.Max(0, y));
             RenderSize = ArrangeOverride(new Size(aw, ah));
         }

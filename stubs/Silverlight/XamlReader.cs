@@ -103,7 +103,7 @@ namespace System.Windows.Markup
                 if (local.Contains("."))
                 {
                     string[] parts = local.Split('.');
-                    XNamespace ns = attribute.Name.Namespace == XNamespace.None ? element.Name.Namespace : attribute.Name.Namespace;
+                    XNamespace ns = attribute.Name.Namespace == XNamespace.None ? element.GetDefaultNamespace() : attribute.Name.Namespace;
                     DependencyProperty dp = DependencyProperty.Find(Resolve(ns + parts[0], context), parts[1]);
                     ((DependencyObject)target).SetValue(dp, Convert(attribute.Value, dp.PropertyType, context));
                     continue;
@@ -133,9 +133,12 @@ namespace System.Windows.Markup
                 string local = child.Name.LocalName;
                 if (local.Contains("."))
                 {
-                    PropertyInfo property = Property(target.GetType(), local.Substring(local.IndexOf('.') + 1));
-                    object current = property.GetValue(target);
-                    if (current is IDictionary)
+                    string name = local.Substring(local.IndexOf('.') + 1);
+                    PropertyInfo property = Property(target.GetType(), name, false);
+                    object current = property == null ? null : property.GetValue(target);
+                    if (property == null)
+                        ((DependencyObject)target).SetValue(DependencyProperty.Find(Resolve(child.Name.Namespace + local.Split('.')[0], context), name), Build(child.Elements().First(), context));
+                    else if (current is IDictionary)
                         foreach (XElement item in child.Elements())
                         {
                             object built = Build(item, context);
@@ -171,13 +174,14 @@ namespace System.Windows.Markup
             else property.SetValue(target, content);
         }
 
-        private static PropertyInfo Property(Type type, string name)
+        private static PropertyInfo Property(Type type, string name, bool required = true)
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
                 PropertyInfo p = t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 if (p != null) return p;
             }
+            if (!required) return null;
             throw new ArgumentException("No property " + name + " on " + type.Name);
         }
 
