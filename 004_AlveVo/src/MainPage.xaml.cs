@@ -5,7 +5,6 @@ using System.Net;
 using System.ServiceModel.Syndication;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;

@@ -64,20 +64,32 @@ namespace Host
             UIElement target = Find(words[1]);
             if (target == null) { output.WriteLine("no element " + words[1]); return true; }
             Point at = target.AbsolutePosition;
-            if (command == "click") at = new Point(at.X + target.RenderSize.Width / 2, at.Y + target.RenderSize.Height / 2);
-            else if (words.Length > 3 && command != "type") at = new Point(at.X + Number(words[2]), at.Y + Number(words[3]));
+            if (words.Length > 3 && command != "type") at = new Point(at.X + Number(words[2]), at.Y + Number(words[3]));
+            else at = new Point(at.X + target.RenderSize.Width / 2, at.Y + target.RenderSize.Height / 2);
+            // As the pointer would, the events go to the topmost visible element under it inside the named one.
+            List<UIElement> path = new List<UIElement> { target };
+            for (UIElement next = target; next != null; next = next.VisualChildren.LastOrDefault(c => Hit(c, at)))
+                if (next != target) path.Add(next);
+            UIElement hit = path.Last();
             return Do(delegate
             {
                 switch (command)
                 {
-                    case "click": Mouse.Raise("down", target, at); Mouse.Raise("up", target, at); break;
-                    case "down": case "up": case "move": case "enter": case "leave": Mouse.Raise(command, target, at); break;
+                    case "click": Mouse.Raise("down", hit, at); Mouse.Raise("up", hit, at); break;
+                    case "down": case "up": case "move": Mouse.Raise(command, hit, at); break;
+                    case "enter": case "leave": foreach (UIElement e in path) Mouse.Raise(command, e, at); break;
                     case "type": ((TextBox)target).Text = string.Join(" ", words.Skip(2)); break;
                     case "select": ((ListBox)target).SelectedIndex = int.Parse(words[2]); break;
                     case "save": File.WriteAllBytes(words[2], ((BitmapSource)((Image)target).Source).Bytes); break;
                     default: output.WriteLine("unknown command " + command); break;
                 }
             });
+        }
+
+        private static bool Hit(UIElement e, Point at)
+        {
+            Point p = e.AbsolutePosition;
+            return e.Visibility == Visibility.Visible && e.IsHitTestVisible && at.X >= p.X && at.Y >= p.Y && at.X <= p.X + e.RenderSize.Width && at.Y <= p.Y + e.RenderSize.Height;
         }
 
         private static double Number(string s) { return double.Parse(s, CultureInfo.InvariantCulture); }
