@@ -69,7 +69,7 @@ namespace Tests
         public void HoverAndPressLooks()
         {
             Session page = new Session("AlveVo");
-            IconImageButton icon = page.Find<IconImageButton>("RssIcon");
+            UserControl icon = page.Find<UserControl>("RssIcon");
             Image back = (Image)icon.FindName("ImageElementBack"), front = (Image)icon.FindName("ImageElement");
             page.Run("enter RssIcon");
             Assert.Equal(Visibility.Collapsed, front.Visibility);
