@@ -148,52 +148,40 @@ namespace System.Windows.Controls
             columnSpan = Math.Max(1, Math.Min((int)child.GetValue(ColumnSpanProperty), columns.Length - column));
         }
 
-        protected override Size MeasureOverride(Size availableSize)
+        private void Lay(Size size, bool measure)
         {
             List<GridLength> rowDefs = RowDefinitions.Select(r => r.Height).DefaultIfEmpty(new GridLength(1, true)).ToList();
             List<GridLength> colDefs = ColumnDefinitions.Select(c => c.Width).DefaultIfEmpty(new GridLength(1, true)).ToList();
             rows = new double[rowDefs.Count];
             columns = new double[colDefs.Count];
             List<KeyValuePair<int, double>> heights = new List<KeyValuePair<int, double>>(), widths = new List<KeyValuePair<int, double>>();
+            int r, c, rs, cs;
             foreach (UIElement child in Children)
             {
-                int r, c, rs, cs;
                 Cell(child, out r, out c, out rs, out cs);
-                child.Measure(new Size(colDefs[c].IsStar ? availableSize.Width : double.PositiveInfinity, rowDefs[r].IsStar ? availableSize.Height : double.PositiveInfinity));
+                if (measure) child.Measure(new Size(colDefs[c].IsStar ? size.Width : double.PositiveInfinity, rowDefs[r].IsStar ? size.Height : double.PositiveInfinity));
                 if (rs == 1) heights.Add(new KeyValuePair<int, double>(r, child.DesiredSize.Height));
                 if (cs == 1) widths.Add(new KeyValuePair<int, double>(c, child.DesiredSize.Width));
             }
-            rows = Sizes(rowDefs, availableSize.Height, heights);
-            columns = Sizes(colDefs, availableSize.Width, widths);
+            rows = Sizes(rowDefs, size.Height, heights);
+            columns = Sizes(colDefs, size.Width, widths);
             foreach (UIElement child in Children)
             {
-                int r, c, rs, cs;
                 Cell(child, out r, out c, out rs, out cs);
-                child.Measure(new Size(columns.Skip(c).Take(cs).Sum(), rows.Skip(r).Take(rs).Sum()));
+                Rect cell = new Rect(columns.Take(c).Sum(), rows.Take(r).Sum(), columns.Skip(c).Take(cs).Sum(), rows.Skip(r).Take(rs).Sum());
+                if (measure) child.Measure(new Size(cell.Width, cell.Height)); else child.Arrange(cell);
             }
+        }
+
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            Lay(availableSize, true);
             return new Size(columns.Sum(), rows.Sum());
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            List<GridLength> rowDefs = RowDefinitions.Select(r => r.Height).DefaultIfEmpty(new GridLength(1, true)).ToList();
-            List<GridLength> colDefs = ColumnDefinitions.Select(c => c.Width).DefaultIfEmpty(new GridLength(1, true)).ToList();
-            List<KeyValuePair<int, double>> heights = new List<KeyValuePair<int, double>>(), widths = new List<KeyValuePair<int, double>>();
-            foreach (UIElement child in Children)
-            {
-                int r, c, rs, cs;
-                Cell(child, out r, out c, out rs, out cs);
-                if (rs == 1) heights.Add(new KeyValuePair<int, double>(r, child.DesiredSize.Height));
-                if (cs == 1) widths.Add(new KeyValuePair<int, double>(c, child.DesiredSize.Width));
-            }
-            rows = Sizes(rowDefs, finalSize.Height, heights);
-            columns = Sizes(colDefs, finalSize.Width, widths);
-            foreach (UIElement child in Children)
-            {
-                int r, c, rs, cs;
-                Cell(child, out r, out c, out rs, out cs);
-                child.Arrange(new Rect(columns.Take(c).Sum(), rows.Take(r).Sum(), columns.Skip(c).Take(cs).Sum(), rows.Skip(r).Take(rs).Sum()));
-            }
+            Lay(finalSize, false);
             return finalSize;
         }
     }
@@ -206,8 +194,6 @@ namespace System.Windows.Controls
         public Thickness BorderThickness { get; set; }
         public Thickness Padding { get; set; }
         public double FontSize { get; set; } = 11;
-        public FontWeight FontWeight { get; set; }
-        public FontFamily FontFamily { get; set; }
         public bool IsEnabled { get; set; } = true;
     }
 
@@ -283,15 +269,8 @@ namespace System.Windows.Controls
         public Brush Background { get; set; }
         public Brush BorderBrush { get; set; }
         public Thickness BorderThickness { get; set; }
-        public CornerRadius CornerRadius { get; set; }
         public Thickness Padding { get; set; }
         internal override IEnumerable<UIElement> VisualChildren { get { if (child != null) yield return child; } }
-    }
-
-    public class ScrollViewer : ContentControl
-    {
-        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
     }
 
     public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
@@ -302,11 +281,7 @@ namespace System.Windows.Controls
         public string Text { get; set; } = "";
         public double FontSize { get; set; } = 11;
         public Brush Foreground { get; set; }
-        public FontWeight FontWeight { get; set; }
-        public FontFamily FontFamily { get; set; }
-        public FontStyle FontStyle { get; set; }
         public TextWrapping TextWrapping { get; set; }
-        public TextAlignment TextAlignment { get; set; }
         public TextDecorationCollection TextDecorations { get; set; }
 
         internal static Size Estimate(string text, double fontSize, double width, bool wrap)
@@ -325,7 +300,6 @@ namespace System.Windows.Controls
     {
         private string text = "";
         public event RoutedEventHandler SelectionChanged;
-        public event TextChangedEventHandler TextChanged;
         public bool AcceptsReturn { get; set; }
         public bool IsReadOnly { get; set; }
         public TextWrapping TextWrapping { get; set; }
@@ -337,7 +311,6 @@ namespace System.Windows.Controls
             set
             {
                 text = value ?? "";
-                if (TextChanged != null) TextChanged(this, new TextChangedEventArgs { OriginalSource = this });
                 if (SelectionChanged != null) SelectionChanged(this, new RoutedEventArgs { OriginalSource = this });
             }
         }
@@ -347,12 +320,6 @@ namespace System.Windows.Controls
             Size d = TextBlock.Estimate(text, FontSize, availableSize.Width, TextWrapping == TextWrapping.Wrap);
             return new Size(d.Width + 8, d.Height + 8);
         }
-    }
-
-    public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
-
-    public class TextChangedEventArgs : RoutedEventArgs
-    {
     }
 
     /// <summary>Shows Items, or ItemsSource through ItemTemplate, one under another.</summary>
@@ -371,9 +338,6 @@ namespace System.Windows.Controls
         public ObservableCollection<object> Items { get; } = new ObservableCollection<object>();
         public DataTemplate ItemTemplate { get; set; }
         public Brush Background { get; set; }
-        public Brush Foreground { get; set; }
-        public Brush BorderBrush { get; set; }
-        public Thickness BorderThickness { get; set; }
 
         public IEnumerable ItemsSource
         {
@@ -393,7 +357,6 @@ namespace System.Windows.Controls
 
         internal virtual void Generate()
         {
-            foreach (UIElement e in host.Children) if (!(e is ListBoxItem)) e.VisualParent = null;
             host.Children.Clear();
             foreach (object item in Shown.ToList())
             {
@@ -446,7 +409,6 @@ namespace System.Windows.Controls
         private bool? dialogResult;
 
         public object Title { get; set; }
-        public bool HasCloseButton { get; set; } = true;
         public event EventHandler Closed;
 
         public bool? DialogResult
@@ -470,7 +432,6 @@ namespace System.Windows.Controls
     {
         private readonly string path;
         internal FileDialogFileInfo(string path) { this.path = path; }
-        public string Name { get { return System.IO.Path.GetFileName(path); } }
         public Stream OpenRead() { return File.OpenRead(path); }
     }
 
@@ -479,10 +440,8 @@ namespace System.Windows.Controls
     {
         internal static string NextFile;
         public string Filter { get; set; }
-        public bool Multiselect { get; set; }
         public IEnumerable<FileDialogFileInfo> Files { get; private set; } = new FileDialogFileInfo[0];
         public IEnumerable<FileDialogFileInfo> SelectedFiles { get { return Files; } }
-        public FileDialogFileInfo File { get { return Files.FirstOrDefault(); } }
 
         public bool? ShowDialog()
         {

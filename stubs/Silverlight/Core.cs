@@ -109,8 +109,6 @@ namespace System.Windows
             }
         }
 
-        public void ClearValue(DependencyProperty dp) { SetValue(dp, dp.Default); values.Remove(dp); }
-
         internal virtual void OnValueChanged(DependencyPropertyChangedEventArgs e) { }
 
         internal IEnumerable<KeyValuePair<DependencyProperty, object>> Values { get { return values; } }
@@ -141,8 +139,6 @@ namespace System.Windows
         public double Y { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }
-        public double Left { get { return X; } }
-        public double Top { get { return Y; } }
         public override string ToString() { return X + "," + Y + "," + Width + "," + Height; }
     }
 
@@ -156,25 +152,10 @@ namespace System.Windows
         public double Bottom { get; set; }
     }
 
-    public struct CornerRadius
-    {
-        public CornerRadius(double uniform) { TopLeft = uniform; }
-        public double TopLeft { get; set; }
-    }
-
     public enum Visibility { Visible, Collapsed }
     public enum HorizontalAlignment { Left, Center, Right, Stretch }
     public enum VerticalAlignment { Top, Center, Bottom, Stretch }
     public enum TextWrapping { NoWrap, Wrap }
-    public enum TextAlignment { Left, Center, Right }
-    public enum FontWeight { Normal, Bold }
-    public enum FontStyle { Normal, Italic }
-
-    public class FontWeights
-    {
-        public static readonly FontWeight Bold = FontWeight.Bold;
-        public static readonly FontWeight Normal = FontWeight.Normal;
-    }
 
     public class TextDecorationCollection
     {
@@ -254,7 +235,6 @@ namespace System.Windows
 
         public void InvalidateMeasure() { }
         public void InvalidateArrange() { }
-        public void UpdateLayout() { Application.Layout(); }
 
         public bool CaptureMouse() { Mouse.Captured = this; return true; }
         public void ReleaseMouseCapture() { if (Mouse.Captured == this) Mouse.Captured = null; }
@@ -293,10 +273,6 @@ namespace System.Windows
 
         public double Width { get; set; }
         public double Height { get; set; }
-        public double MinWidth { get; set; }
-        public double MinHeight { get; set; }
-        public double MaxWidth { get; set; } = double.PositiveInfinity;
-        public double MaxHeight { get; set; } = double.PositiveInfinity;
         public double ActualWidth { get { return RenderSize.Width; } }
         public double ActualHeight { get { return RenderSize.Height; } }
         public Thickness Margin { get; set; }
@@ -361,8 +337,6 @@ namespace System.Windows
             Size d = MeasureOverride(inner);
             if (!double.IsNaN(Width)) d.Width = Width;
             if (!double.IsNaN(Height)) d.Height = Height;
-            d.Width = Math.Max(MinWidth, Math.Min(MaxWidth, d.Width));
-            d.Height = Math.Max(MinHeight, Math.Min(MaxHeight, d.Height));
             return new Size(d.Width + m.Left + m.Right, d.Height + m.Top + m.Bottom);
         }
 

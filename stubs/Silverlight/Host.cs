@@ -190,8 +190,6 @@ namespace System.Windows.Input
         public static readonly Cursor Arrow = new Cursor { Name = "Arrow" };
         public static readonly Cursor Hand = new Cursor { Name = "Hand" };
         public static readonly Cursor None = new Cursor { Name = "None" };
-        public static readonly Cursor Wait = new Cursor { Name = "Wait" };
-        public static readonly Cursor IBeam = new Cursor { Name = "IBeam" };
     }
 
     /// <summary>Raises the mouse events: down, up and move bubble to the ancestors and go to the captor if there is one.</summary>
@@ -226,11 +224,6 @@ namespace System.Windows.Browser
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ScriptableTypeAttribute : Attribute
-    {
-    }
-
     public class ScriptObject
     {
         internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
@@ -246,7 +239,6 @@ namespace System.Windows.Browser
     {
         internal string TagName;
         public void SetAttribute(string name, string value) { Properties[name] = value; }
-        public string GetAttribute(string name) { return GetProperty(name) as string; }
 
         /// <summary>Prints the text of an inserted script; the stand-in browser runs no JavaScript.</summary>
         public void AppendChild(HtmlElement element)

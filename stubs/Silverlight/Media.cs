@@ -36,7 +36,6 @@ namespace System.Windows.Media
 
     public class Brush : DependencyObject
     {
-        public double Opacity { get; set; } = 1.0;
     }
 
     public class SolidColorBrush : Brush
@@ -93,8 +92,6 @@ namespace System.Windows.Media
     {
         public double ScaleX { get; set; } = 1;
         public double ScaleY { get; set; } = 1;
-        public double CenterX { get; set; }
-        public double CenterY { get; set; }
         public override string ToString() { return "scale " + ScaleX + "," + ScaleY; }
     }
 
@@ -127,12 +124,6 @@ namespace System.Windows.Media
     }
 
     public enum Stretch { None, Fill, Uniform, UniformToFill }
-
-    public class FontFamily
-    {
-        public FontFamily(string source) { Source = source; }
-        public string Source { get; private set; }
-    }
 
     public abstract class ImageSource : DependencyObject
     {
@@ -174,8 +165,6 @@ namespace System.Windows.Media.Effects
         public double Opacity { get; set; } = 1;
         public double ShadowDepth { get; set; } = 5;
         public double BlurRadius { get; set; } = 5;
-        public double Direction { get; set; } = 315;
-        public Color Color { get; set; }
         public override string ToString() { return "DropShadowEffect " + Opacity; }
     }
 
@@ -291,8 +280,6 @@ namespace System.Windows.Media.Animation
     public abstract class Timeline : DependencyObject
     {
         public Duration Duration { get; set; }
-        public TimeSpan? BeginTime { get; set; }
-        public bool AutoReverse { get; set; }
         public event EventHandler Completed;
         internal void RaiseCompleted() { if (Completed != null) Completed(this, EventArgs.Empty); }
     }
@@ -300,9 +287,7 @@ namespace System.Windows.Media.Animation
     /// <summary>Animations end at once: nothing is drawn, so Begin sets each target to its final value.</summary>
     public class DoubleAnimation : Timeline
     {
-        public double? From { get; set; }
         public double? To { get; set; }
-        public double? By { get; set; }
     }
 
     [ContentProperty("Children")]
@@ -310,30 +295,25 @@ namespace System.Windows.Media.Animation
     {
         public static readonly DependencyProperty TargetNameProperty = DependencyProperty.RegisterAttached("TargetName", typeof(string), typeof(Storyboard), null);
         public static readonly DependencyProperty TargetPropertyProperty = DependencyProperty.RegisterAttached("TargetProperty", typeof(PropertyPath), typeof(Storyboard), null);
-        private static readonly DependencyProperty TargetProperty = DependencyProperty.RegisterAttached("Target", typeof(DependencyObject), typeof(Storyboard), null);
 
         public List<Timeline> Children { get; } = new List<Timeline>();
-
-        public static void SetTarget(Timeline timeline, DependencyObject target) { timeline.SetValue(TargetProperty, target); }
-        public static void SetTargetName(Timeline timeline, string name) { timeline.SetValue(TargetNameProperty, name); }
-        public static void SetTargetProperty(Timeline timeline, PropertyPath path) { timeline.SetValue(TargetPropertyProperty, path); }
 
         public void Begin()
         {
             foreach (Timeline t in Children)
             {
                 DoubleAnimation a = t as DoubleAnimation;
-                object target = t.GetValue(TargetProperty);
+                object target = null;
                 string name = (string)t.GetValue(TargetNameProperty);
-                if (target == null && name != null && Scope != null) Scope.TryGetValue(name, out target);
+                if (name != null && Scope != null) Scope.TryGetValue(name, out target);
                 PropertyPath path = (PropertyPath)t.GetValue(TargetPropertyProperty);
                 if (a == null || target == null || path == null) continue;
                 string prop = path.Path.Trim('(', ')');
                 prop = prop.Substring(prop.LastIndexOf('.') + 1);
                 DependencyProperty dp = DependencyProperty.Find(target.GetType(), prop);
                 System.Reflection.PropertyInfo pi = target.GetType().GetProperty(prop);
-                double start = a.From ?? (double)(dp != null ? ((DependencyObject)target).GetValue(dp) : pi.GetValue(target));
-                double end = a.To ?? start + (a.By ?? 0);
+                if (a.To == null) continue;
+                double end = a.To.Value;
                 if (dp != null) ((DependencyObject)target).SetValue(dp, end); else pi.SetValue(target, end);
             }
             Deployment.Current.Dispatcher.BeginInvoke(delegate { foreach (Timeline t in Children) t.RaiseCompleted(); RaiseCompleted(); });

@@ -222,7 +222,6 @@ namespace System.Windows.Markup
                 double[] n = Numbers(s);
                 return n.Length == 1 ? new Thickness(n[0]) : n.Length == 2 ? new Thickness(n[0], n[1], n[0], n[1]) : new Thickness(n[0], n[1], n[2], n[3]);
             }
-            if (type == typeof(CornerRadius)) return new CornerRadius(Numbers(s)[0]);
             if (type == typeof(Point)) { double[] n = Numbers(s); return new Point(n[0], n[1]); }
             if (type == typeof(Color))
             {
@@ -240,7 +239,6 @@ namespace System.Windows.Markup
             if (type == typeof(Duration)) return new Duration(TimeSpan.Parse(s, CultureInfo.InvariantCulture));
             if (type == typeof(TimeSpan)) return TimeSpan.Parse(s, CultureInfo.InvariantCulture);
             if (type == typeof(PropertyPath)) return new PropertyPath(s);
-            if (type == typeof(FontFamily)) return new FontFamily(s);
             if (type == typeof(TextDecorationCollection)) return TextDecorations.Underline;
             throw new ArgumentException("Cannot convert '" + s + "' to " + type.Name);
         }
