@@ -37,7 +37,6 @@ namespace Host
             Mouse.Captured = null;
             OpenFileDialog.NextFile = null;
             Deployment.Current.Dispatcher.Timers.Clear();
-            Deployment.Current.Dispatcher.Thread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
             HtmlPage.Document.Address = new Uri(address ?? "http://localhost/" + name + "TestPage.html");
             Ended = false;
@@ -45,7 +44,6 @@ namespace Host
             {
                 app = (Application)Activator.CreateInstance(Assembly.Load(name).GetType(name + ".App", true));
                 app.InstallState = installed ? InstallState.Installed : InstallState.NotInstalled;
-                app.IsRunningOutOfBrowser = installed;
                 app.RaiseStartup();
             });
         }

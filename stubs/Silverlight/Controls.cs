@@ -190,11 +190,7 @@ namespace System.Windows.Controls
     {
         public Brush Foreground { get; set; }
         public Brush Background { get; set; }
-        public Brush BorderBrush { get; set; }
-        public Thickness BorderThickness { get; set; }
-        public Thickness Padding { get; set; }
         public double FontSize { get; set; } = 11;
-        public bool IsEnabled { get; set; } = true;
     }
 
     [ContentProperty("Content")]
@@ -216,20 +212,6 @@ namespace System.Windows.Controls
         }
 
         internal override IEnumerable<UIElement> VisualChildren { get { if (presenter != null) yield return presenter; } }
-
-        protected override Size MeasureOverride(Size availableSize)
-        {
-            Thickness p = Padding;
-            Size d = base.MeasureOverride(new Size(Math.Max(0, availableSize.Width - p.Left - p.Right), Math.Max(0, availableSize.Height - p.Top - p.Bottom)));
-            return new Size(d.Width + p.Left + p.Right, d.Height + p.Top + p.Bottom);
-        }
-
-        protected override Size ArrangeOverride(Size finalSize)
-        {
-            Thickness p = Padding;
-            if (presenter != null) presenter.Arrange(new Rect(p.Left, p.Top, Math.Max(0, finalSize.Width - p.Left - p.Right), Math.Max(0, finalSize.Height - p.Top - p.Bottom)));
-            return finalSize;
-        }
     }
 
     public class UserControl : ContentControl
@@ -252,7 +234,7 @@ namespace System.Windows.Controls
         {
             base.OnMouseLeftButtonUp(e);
             e.Handled = true;
-            if (pressed && IsEnabled && Click != null) { pressed = false; Click(this, new RoutedEventArgs { OriginalSource = this }); }
+            if (pressed && Click != null) { pressed = false; Click(this, new RoutedEventArgs { OriginalSource = this }); }
             pressed = false;
         }
     }
@@ -267,10 +249,23 @@ namespace System.Windows.Controls
         private UIElement child;
         public UIElement Child { get { return child; } set { if (child != null) child.VisualParent = null; child = value; if (value != null) value.SetParent(this); } }
         public Brush Background { get; set; }
-        public Brush BorderBrush { get; set; }
-        public Thickness BorderThickness { get; set; }
         public Thickness Padding { get; set; }
         internal override IEnumerable<UIElement> VisualChildren { get { if (child != null) yield return child; } }
+
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            Thickness p = Padding;
+            Size d = base.MeasureOverride(new Size(Math.Max(0, availableSize.Width - p.Left - p.Right), Math.Max(0, availableSize.Height - p.Top - p.Bottom)));
+            return new Size(d.Width + p.Left + p.Right, d.Height + p.Top + p.Bottom);
+        }
+
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            Thickness p = Padding;
+            if (child != null) child.Arrange(new Rect(p.Left, p.Top, Math.Max(0, finalSize.Width - p.Left - p.Right), Math.Max(0, finalSize.Height - p.Top - p.Bottom)));
+            return finalSize;
+        }
+
     }
 
     public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }

@@ -45,13 +45,12 @@ namespace System.Windows
         internal static readonly Dictionary<string, DependencyProperty> All = new Dictionary<string, DependencyProperty>();
         internal string Name;
         internal Type PropertyType;
-        internal Type OwnerType;
         internal PropertyMetadata Metadata;
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             // Registering the same name and owner again gives a new property; the newest is found by name.
-            DependencyProperty dp = new DependencyProperty { Name = name, PropertyType = propertyType, OwnerType = ownerType, Metadata = typeMetadata };
+            DependencyProperty dp = new DependencyProperty { Name = name, PropertyType = propertyType, Metadata = typeMetadata };
             All[ownerType.FullName + "." + name] = dp;
             return dp;
         }
@@ -110,8 +109,6 @@ namespace System.Windows
         }
 
         internal virtual void OnValueChanged(DependencyPropertyChangedEventArgs e) { }
-
-        internal IEnumerable<KeyValuePair<DependencyProperty, object>> Values { get { return values; } }
     }
 
     public struct Point
@@ -127,7 +124,6 @@ namespace System.Windows
         public Size(double width, double height) { Width = width; Height = height; }
         public double Width { get; set; }
         public double Height { get; set; }
-        public override string ToString() { return Width + "," + Height; }
     }
 
     public struct Rect
@@ -139,7 +135,6 @@ namespace System.Windows
         public double Y { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }
-        public override string ToString() { return X + "," + Y + "," + Width + "," + Height; }
     }
 
     public struct Thickness
@@ -180,14 +175,11 @@ namespace System.Windows
 
     public class SizeChangedEventArgs : RoutedEventArgs
     {
-        public Size PreviousSize { get; internal set; }
-        public Size NewSize { get; internal set; }
     }
 
     public class DataTemplate : DependencyObject
     {
         internal Func<object, UIElement> Build;
-        public DependencyObject LoadContent() { return Build(null); }
     }
 
     public class ResourceDictionary : Dictionary<object, object>
@@ -200,8 +192,6 @@ namespace System.Windows
         internal UIElement VisualParent;
         internal Point Offset;
         internal bool WasLoaded;
-        private Visibility visibility;
-        private Transform renderTransform;
 
         public Size DesiredSize { get; private set; }
         public Size RenderSize { get; internal set; }
@@ -209,8 +199,8 @@ namespace System.Windows
         public bool IsHitTestVisible { get; set; } = true;
         public Effect Effect { get; set; }
         public Point RenderTransformOrigin { get; set; }
-        public Transform RenderTransform { get { return renderTransform; } set { renderTransform = value; } }
-        public Visibility Visibility { get { return visibility; } set { visibility = value; InvalidateMeasure(); } }
+        public Transform RenderTransform { get; set; }
+        public Visibility Visibility { get; set; }
 
         public event MouseButtonEventHandler MouseLeftButtonDown;
         public event MouseButtonEventHandler MouseLeftButtonUp;
@@ -220,12 +210,12 @@ namespace System.Windows
 
         public void Measure(Size availableSize)
         {
-            DesiredSize = visibility == Visibility.Collapsed ? new Size() : MeasureCore(availableSize);
+            DesiredSize = Visibility == Visibility.Collapsed ? new Size() : MeasureCore(availableSize);
         }
 
         public void Arrange(Rect finalRect)
         {
-            if (visibility == Visibility.Collapsed) { RenderSize = new Size(); return; }
+            if (Visibility == Visibility.Collapsed) { RenderSize = new Size(); return; }
             ArrangeCore(finalRect);
         }
 
@@ -266,7 +256,7 @@ namespace System.Windows
     public class FrameworkElement : UIElement
     {
         public static readonly DependencyProperty DataContextProperty = DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), null);
-        internal List<KeyValuePair<DependencyProperty, string>> Bindings;
+        internal List<KeyValuePair<string, string>> Bindings;
         private Size oldSize;
 
         public FrameworkElement() { Width = double.NaN; Height = double.NaN; }
@@ -316,7 +306,7 @@ namespace System.Windows
             if (Bindings != null)
             {
                 object source = InheritedDataContext;
-                foreach (KeyValuePair<DependencyProperty, string> b in Bindings)
+                foreach (KeyValuePair<string, string> b in Bindings)
                     Markup.XamlReader.ApplyBinding(this, b.Key, b.Value, source);
             }
             foreach (UIElement child in VisualChildren)
@@ -381,7 +371,7 @@ namespace System.Windows
             }
             if (oldSize.Width != RenderSize.Width || oldSize.Height != RenderSize.Height)
             {
-                SizeChangedEventArgs e = new SizeChangedEventArgs { PreviousSize = oldSize, NewSize = RenderSize, OriginalSource = this };
+                SizeChangedEventArgs e = new SizeChangedEventArgs { OriginalSource = this };
                 oldSize = RenderSize;
                 if (SizeChanged != null) SizeChanged(this, e);
             }

@@ -23,7 +23,6 @@ namespace System.Windows
         public UIElement RootVisual { get; set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public InstallState InstallState { get { return installState; } internal set { installState = value; } }
-        public bool IsRunningOutOfBrowser { get; internal set; }
 
         public event StartupEventHandler Startup;
         public event EventHandler Exit;
@@ -46,7 +45,6 @@ namespace System.Windows
         /// <summary>As the plug-in does: an exception goes to UnhandledException; false if nothing handled it.</summary>
         internal bool Report(Exception error)
         {
-            if (error is System.Reflection.TargetInvocationException && error.InnerException != null) error = error.InnerException;
             ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs { ExceptionObject = error };
             if (UnhandledException != null) UnhandledException(this, e);
             return e.Handled;
@@ -83,10 +81,6 @@ namespace System.Windows.Threading
         private readonly Queue<Action> queue = new Queue<Action>();
         private readonly AutoResetEvent signal = new AutoResetEvent(false);
         internal readonly List<DispatcherTimer> Timers = new List<DispatcherTimer>();
-        internal Thread Thread = System.Threading.Thread.CurrentThread;
-
-        public bool CheckAccess() { return Thread == System.Threading.Thread.CurrentThread; }
-
         public void BeginInvoke(Action a)
         {
             lock (queue) queue.Enqueue(a);

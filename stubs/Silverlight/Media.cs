@@ -280,8 +280,6 @@ namespace System.Windows.Media.Animation
     public abstract class Timeline : DependencyObject
     {
         public Duration Duration { get; set; }
-        public event EventHandler Completed;
-        internal void RaiseCompleted() { if (Completed != null) Completed(this, EventArgs.Empty); }
     }
 
     /// <summary>Animations end at once: nothing is drawn, so Begin sets each target to its final value.</summary>
@@ -307,21 +305,13 @@ namespace System.Windows.Media.Animation
                 string name = (string)t.GetValue(TargetNameProperty);
                 if (name != null && Scope != null) Scope.TryGetValue(name, out target);
                 PropertyPath path = (PropertyPath)t.GetValue(TargetPropertyProperty);
-                if (a == null || target == null || path == null) continue;
+                if (a == null || a.To == null || target == null || path == null) continue;
                 string prop = path.Path.Trim('(', ')');
-                prop = prop.Substring(prop.LastIndexOf('.') + 1);
-                DependencyProperty dp = DependencyProperty.Find(target.GetType(), prop);
-                System.Reflection.PropertyInfo pi = target.GetType().GetProperty(prop);
-                if (a.To == null) continue;
-                double end = a.To.Value;
-                if (dp != null) ((DependencyObject)target).SetValue(dp, end); else pi.SetValue(target, end);
+                target.GetType().GetProperty(prop.Substring(prop.LastIndexOf('.') + 1)).SetValue(target, a.To.Value);
             }
-            Deployment.Current.Dispatcher.BeginInvoke(delegate { foreach (Timeline t in Children) t.RaiseCompleted(); RaiseCompleted(); });
         }
 
         public void Pause() { }
-        public void Resume() { }
-        public void Stop() { }
     }
 }
 

@@ -51,8 +51,7 @@ namespace System.Windows.Markup
                 string[] parts = ns.Substring(14).Split(';');
                 string full = parts[0] + "." + name.LocalName;
                 if (parts.Length > 1) return Assembly.Load(parts[1].Substring(parts[1].IndexOf('=') + 1)).GetType(full, true);
-                Type local = context.Assembly.GetType(full);
-                return local ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(full)).First(t => t != null);
+                return context.Assembly.GetType(full, true);
             }
             if (silverlightTypes == null)
             {
@@ -70,7 +69,6 @@ namespace System.Windows.Markup
             if (type == typeof(DataTemplate))
             {
                 XElement content = element.Elements().FirstOrDefault();
-                Dictionary<string, object> scope = context.Scope;
                 DataTemplate template = new DataTemplate();
                 template.Build = delegate(object item)
                 {
@@ -119,10 +117,10 @@ namespace System.Windows.Markup
                 if (value.StartsWith("{Binding"))
                 {
                     FrameworkElement fe = (FrameworkElement)target;
-                    if (fe.Bindings == null) fe.Bindings = new List<KeyValuePair<DependencyProperty, string>>();
+                    if (fe.Bindings == null) fe.Bindings = new List<KeyValuePair<string, string>>();
                     string path = value.Substring(8).TrimEnd('}').Trim();
                     if (path.StartsWith("Path=")) path = path.Substring(5);
-                    fe.Bindings.Add(new KeyValuePair<DependencyProperty, string>(new DependencyProperty { Name = local }, path));
+                    fe.Bindings.Add(new KeyValuePair<string, string>(local, path));
                     continue;
                 }
                 PropertyInfo property = Property(target.GetType(), local);
@@ -195,12 +193,12 @@ namespace System.Windows.Markup
             return Application.Current.Resources[key];
         }
 
-        internal static void ApplyBinding(FrameworkElement target, DependencyProperty property, string path, object source)
+        internal static void ApplyBinding(FrameworkElement target, string property, string path, object source)
         {
             object value = source;
             foreach (string part in path.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
                 value = value == null ? null : value.GetType().GetProperty(part).GetValue(value);
-            PropertyInfo p = Property(target.GetType(), property.Name);
+            PropertyInfo p = Property(target.GetType(), property);
             if (value is string && p.PropertyType != typeof(string) && p.PropertyType != typeof(object)) value = Convert((string)value, p.PropertyType, null);
             p.SetValue(target, value);
         }
