@@ -54,10 +54,12 @@ namespace Tests
             return page.Find<ListBox>("CodeSamplesList").Items.Cast<ListBoxItem>().Select(i => ((TextBlock)i.Content).Text).ToArray();
         }
 
+        private const string Site = "http://localhost/ixdetor/";
+
         [Fact]
         public void PageAddressGatesTheSamples()
         {
-            Session page = new Session("IxdeTor");
+            Session page = new Session("IxdeTor", Site);
             Assert.Equal("v4.5.14", page.Find<TextBlock>("VersionBx").Text);
             Assert.Equal(Visibility.Collapsed, page.Find<Grid>("InstallMe").Visibility);
             Assert.Equal(new[] { "xaml 12", "binding 8", "csharp 10" }, page.Find<Panel>("TagCloudPanel").Children.Cast<TextBlock>().Select(t => t.Text + " " + t.FontSize));
@@ -67,16 +69,19 @@ namespace Tests
             Assert.Equal(Visibility.Visible, other.Find<Grid>("InstallMe").Visibility);
             Assert.Empty(other.Find<Panel>("TagCloudPanel").Children);
             Assert.Equal("", other.Find<TextBlock>("VersionBx").Text);
+            other.Run("click TestBtn");
+            Assert.Empty(Titles(other));
             Assert.Equal("install\n", other.Run("click InstallMeButton").Replace("\r", ""));
 
-            Session installed = new Session("IxdeTor", "file:///apps/IxdeTor.html", true);
+            Session installed = new Session("IxdeTor", "file:///apps/code.html", true);
             Assert.Equal(Visibility.Collapsed, installed.Find<Grid>("InstallMe").Visibility);
+            Assert.Equal(4, Titles(installed).Length);
         }
 
         [Fact]
         public void SearchListsMatchingTitles()
         {
-            Session page = new Session("IxdeTor");
+            Session page = new Session("IxdeTor", Site);
             page.Run("type SearchBox xam");
             Assert.Equal(new[] { "Rounded button", "Drop shadow on an image", "Fade out with a storyboard", "Bind a list to a collection" }, Titles(page));
             page.Run("type SearchBox xa");
@@ -94,7 +99,7 @@ namespace Tests
         [Fact]
         public void SampleWindowShowsCodeAndWrapsAndSearchesATag()
         {
-            Session page = new Session("IxdeTor");
+            Session page = new Session("IxdeTor", Site);
             page.Run("select CodeSamplesList 0");
             ChildWindow window = ChildWindow.Open.Single();
             Assert.Equal("Rounded button", window.Title);
@@ -109,12 +114,15 @@ namespace Tests
             Assert.Empty(ChildWindow.Open);
             Assert.Equal("style", page.Find<TextBox>("SearchBox").Text);
             Assert.Equal(new[] { "Rounded button" }, Titles(page));
+            page.Run("select CodeSamplesList 0", "click TestBtn");
+            Assert.Single(ChildWindow.Open);
+            Assert.Equal(new[] { "Rounded button" }, Titles(page));
         }
 
         [Fact]
         public void HelpAndContributorsOpenAndClose()
         {
-            Session page = new Session("IxdeTor");
+            Session page = new Session("IxdeTor", Site);
             page.Run("click HelpButton");
             Assert.IsType<IxdeTor.HelpScreen>(ChildWindow.Open.Single());
             page.Run("click CancelButton");
@@ -128,9 +136,9 @@ namespace Tests
         [Fact]
         public void LinksOpenNewWindowsAndErrorsReachThePage()
         {
-            Session page = new Session("IxdeTor");
-            string printed = page.Run("click Logo", "click EmailLink", "click NewVersion");
-            Assert.Equal("navigate http://www.codesamples.example _blank\nnavigate mailto:contact@codesamples.example?Subject=ZensaNo Code Browser New Addition _blank\nnavigate http://www.codesamples.example/ _blank\n", printed.Replace("\r", ""));
+            Session page = new Session("IxdeTor", Site);
+            string printed = page.Run("click Logo", "click EmailLink");
+            Assert.Equal("navigate http://www.codesamples.example _blank\nnavigate mailto:contact@codesamples.example?Subject=ZensaNo Code Browser New Addition _blank\n", printed.Replace("\r", ""));
             printed = page.Run("select CodeSamplesList 9");
             Assert.StartsWith("eval throw new Error(\"Unhandled Error in Silverlight Application Object reference not set", printed);
             Assert.True(page.Browser.Run("show"));
@@ -144,13 +152,14 @@ namespace Tests
             string asked = null;
             using (new LoopbackServer(url => { asked = url; return file; }))
             {
-                Session page = new Session("IxdeTor");
+                Session page = new Session("IxdeTor", Site);
                 for (int i = 0; i < 50 && asked == null; i++) page.Run("wait 100");
                 page.Run("wait 300");
                 Assert.Equal("http://www.codesamples.example/hslcb.version.xml", asked);
                 Assert.Equal(expected, page.Find<TextBlock>("NewVersion").Visibility);
+                Assert.Equal(expected == Visibility.Visible, page.Run("click NewVersion").Contains("navigate http://www.codesamples.example/ _blank"));
             }
-            Session unreachable = new Session("IxdeTor");
+            Session unreachable = new Session("IxdeTor", Site);
             unreachable.Run("wait 300");
             Assert.Equal(Visibility.Collapsed, unreachable.Find<TextBlock>("NewVersion").Visibility);
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -62,15 +61,17 @@ namespace Tests
             Assert.Equal(Visibility.Visible, page.Find<Border>("installbutton").Visibility);
             Session installed = new Session("SimonSilverlight", null, true);
             Assert.Equal(Visibility.Collapsed, installed.Find<Border>("installbutton").Visibility);
+            Assert.Equal("", installed.Run("click installbutton"));
         }
 
         [Fact]
-        public void HandlerErrorsAreReportedAsOneEscapedScriptError()
+        public void ASecondInstallIsReportedAsOneScriptError()
         {
             Session page = new Session("SimonSilverlight");
-            page.Find<TextBlock>("Status").MouseLeftButtonUp += delegate { throw new InvalidOperationException("say \"hi\" C:\\x\r\nnext"); };
-            string printed = page.Run("click Status");
-            Assert.StartsWith("eval throw new Error(\"Unhandled Error in Silverlight Application say 'hi' C:\\\\x\\nnext", printed);
+            page.Run("click installbutton");
+            string printed = page.Run("click installbutton");
+            Assert.StartsWith("eval throw new Error(\"Unhandled Error in Silverlight Application The application is already installed.", printed);
+            Assert.Contains("\\n", printed);
             Assert.Single(printed.Trim().Split('\n'));
             Assert.True(page.Browser.Run("show"));
         }

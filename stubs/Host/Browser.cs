@@ -38,7 +38,7 @@ namespace Host
             OpenFileDialog.NextFile = null;
             Deployment.Current.Dispatcher.Timers.Clear();
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext());
-            HtmlPage.Document.Address = new Uri(address ?? "http://localhost/" + name + "TestPage.html");
+            HtmlPage.Document.Address = address == null ? HtmlDocument.TestPage : new Uri(address);
             Ended = false;
             return Do(delegate
             {
@@ -64,18 +64,14 @@ namespace Host
             Point at = target.AbsolutePosition;
             if (words.Length > 3 && command != "type") at = new Point(at.X + Number(words[2]), at.Y + Number(words[3]));
             else at = new Point(at.X + target.RenderSize.Width / 2, at.Y + target.RenderSize.Height / 2);
-            // As the pointer would, the events go to the topmost visible element under it inside the named one.
-            List<UIElement> path = new List<UIElement> { target };
-            for (UIElement next = target; next != null; next = next.VisualChildren.LastOrDefault(c => Hit(c, at)))
-                if (next != target) path.Add(next);
-            UIElement hit = path.Last();
+            UIElement hit = Hit(at);
             return Do(delegate
             {
                 switch (command)
                 {
                     case "click": Mouse.Raise("down", hit, at); Mouse.Raise("up", hit, at); break;
                     case "down": case "up": case "move": Mouse.Raise(command, hit, at); break;
-                    case "enter": case "leave": foreach (UIElement e in path) Mouse.Raise(command, e, at); break;
+                    case "enter": case "leave": for (UIElement e = hit; e != null; e = e.VisualParent) Mouse.Raise(command, e, at); break;
                     case "type": ((TextBox)target).Text = string.Join(" ", words.Skip(2)); break;
                     case "select": ((ListBox)target).SelectedIndex = int.Parse(words[2]); break;
                     case "save": File.WriteAllBytes(words[2], ((BitmapSource)((Image)target).Source).Bytes); break;
@@ -84,10 +80,28 @@ namespace Host
             });
         }
 
-        private static bool Hit(UIElement e, Point at)
+        /// <summary>
+        /// As the plug-in does: the topmost element at the point over the whole plug-in. Open child windows lie
+        /// above the page, newest on top, and each one's overlay covers the whole plug-in.
+        /// </summary>
+        private static UIElement Hit(Point at)
         {
+            FrameworkElement top = Application.Roots.Last();
+            return Hit(top, at) ?? (top is ChildWindow ? top : null);
+        }
+
+        /// <summary>Collapsed and not hit-test visible elements are never hit, nor a panel or border without a background itself.</summary>
+        private static UIElement Hit(UIElement e, Point at)
+        {
+            if (e.Visibility != Visibility.Visible || !e.IsHitTestVisible) return null;
+            foreach (UIElement child in e.VisualChildren.OrderBy(c => (int)c.GetValue(Canvas.ZIndexProperty)).Reverse())
+            {
+                UIElement hit = Hit(child, at);
+                if (hit != null) return hit;
+            }
             Point p = e.AbsolutePosition;
-            return e.Visibility == Visibility.Visible && e.IsHitTestVisible && at.X >= p.X && at.Y >= p.Y && at.X <= p.X + e.RenderSize.Width && at.Y <= p.Y + e.RenderSize.Height;
+            bool drawn = e is Panel ? ((Panel)e).Background != null : !(e is Border) || ((Border)e).Background != null;
+            return drawn && at.X >= p.X && at.Y >= p.Y && at.X <= p.X + e.RenderSize.Width && at.Y <= p.Y + e.RenderSize.Height ? e : null;
         }
 
         private static double Number(string s) { return double.Parse(s, CultureInfo.InvariantCulture); }

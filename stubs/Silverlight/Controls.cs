@@ -188,8 +188,6 @@ namespace System.Windows.Controls
 
     public class Control : FrameworkElement
     {
-        public Brush Foreground { get; set; }
-        public Brush Background { get; set; }
         public double FontSize { get; set; } = 11;
     }
 
@@ -234,7 +232,7 @@ namespace System.Windows.Controls
         {
             base.OnMouseLeftButtonUp(e);
             e.Handled = true;
-            if (pressed && Click != null) { pressed = false; Click(this, new RoutedEventArgs { OriginalSource = this }); }
+            if (pressed && Click != null) { pressed = false; Click(this, new RoutedEventArgs()); }
             pressed = false;
         }
     }
@@ -268,7 +266,7 @@ namespace System.Windows.Controls
 
     }
 
-    public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
+    public enum ScrollBarVisibility { Auto }
 
     /// <summary>Text measured by a plain estimate from its font size.</summary>
     public class TextBlock : FrameworkElement
@@ -306,7 +304,7 @@ namespace System.Windows.Controls
             set
             {
                 text = value ?? "";
-                if (SelectionChanged != null) SelectionChanged(this, new RoutedEventArgs { OriginalSource = this });
+                if (SelectionChanged != null) SelectionChanged(this, new RoutedEventArgs());
             }
         }
 
@@ -379,7 +377,7 @@ namespace System.Windows.Controls
             {
                 if (value == selectedIndex) return;
                 selectedIndex = value;
-                if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs { OriginalSource = this });
+                if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs());
             }
         }
 
@@ -404,22 +402,16 @@ namespace System.Windows.Controls
         private bool? dialogResult;
 
         public object Title { get; set; }
-        public event EventHandler Closed;
 
         public bool? DialogResult
         {
             get { return dialogResult; }
-            set { dialogResult = value; Close(); }
+            set { dialogResult = value; Open.Remove(this); }
         }
 
         public void Show()
         {
             if (!Open.Contains(this)) Open.Add(this);
-        }
-
-        public void Close()
-        {
-            if (Open.Remove(this) && Closed != null) Closed(this, EventArgs.Empty);
         }
     }
 
@@ -435,13 +427,12 @@ namespace System.Windows.Controls
     {
         internal static string NextFile;
         public string Filter { get; set; }
-        public IEnumerable<FileDialogFileInfo> Files { get; private set; } = new FileDialogFileInfo[0];
-        public IEnumerable<FileDialogFileInfo> SelectedFiles { get { return Files; } }
+        public IEnumerable<FileDialogFileInfo> SelectedFiles { get; private set; } = new FileDialogFileInfo[0];
 
         public bool? ShowDialog()
         {
             if (NextFile == null) return false;
-            Files = new[] { new FileDialogFileInfo(NextFile) };
+            SelectedFiles = new[] { new FileDialogFileInfo(NextFile) };
             NextFile = null;
             return true;
         }

@@ -28,7 +28,6 @@ namespace System.Windows
     {
         public PropertyMetadata(object defaultValue) { DefaultValue = defaultValue; }
         public PropertyMetadata(PropertyChangedCallback callback) { Callback = callback; }
-        public PropertyMetadata(object defaultValue, PropertyChangedCallback callback) { DefaultValue = defaultValue; Callback = callback; }
         internal object DefaultValue;
         internal PropertyChangedCallback Callback;
     }
@@ -36,8 +35,6 @@ namespace System.Windows
     public class DependencyPropertyChangedEventArgs
     {
         public DependencyProperty Property { get; internal set; }
-        public object OldValue { get; internal set; }
-        public object NewValue { get; internal set; }
     }
 
     public class DependencyProperty
@@ -86,8 +83,6 @@ namespace System.Windows
         private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
         internal Dictionary<string, object> Scope;
 
-        public Threading.Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
-
         public object GetValue(DependencyProperty dp)
         {
             object v;
@@ -102,7 +97,7 @@ namespace System.Windows
             values[dp] = value;
             if (!Equals(old, value))
             {
-                DependencyPropertyChangedEventArgs e = new DependencyPropertyChangedEventArgs { Property = dp, OldValue = old, NewValue = value };
+                DependencyPropertyChangedEventArgs e = new DependencyPropertyChangedEventArgs { Property = dp };
                 OnValueChanged(e);
                 if (dp.Metadata != null && dp.Metadata.Callback != null) dp.Metadata.Callback(this, e);
             }
@@ -165,7 +160,6 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
-        public object OriginalSource { get; internal set; }
     }
 
     public class ExceptionRoutedEventArgs : RoutedEventArgs
@@ -367,11 +361,11 @@ namespace System.Windows
             if (!WasLoaded)
             {
                 WasLoaded = true;
-                if (Loaded != null) Loaded(this, new RoutedEventArgs { OriginalSource = this });
+                if (Loaded != null) Loaded(this, new RoutedEventArgs());
             }
             if (oldSize.Width != RenderSize.Width || oldSize.Height != RenderSize.Height)
             {
-                SizeChangedEventArgs e = new SizeChangedEventArgs { OriginalSource = this };
+                SizeChangedEventArgs e = new SizeChangedEventArgs();
                 oldSize = RenderSize;
                 if (SizeChanged != null) SizeChanged(this, e);
             }
@@ -392,7 +386,7 @@ namespace System.Windows
         public bool Handled { get; set; }
     }
 
-    public enum InstallState { NotInstalled, Installing, Installed, InstallFailed }
+    public enum InstallState { NotInstalled, Installed }
 
     public class Deployment
     {

@@ -32,6 +32,7 @@ namespace System.Windows
 
         public bool Install()
         {
+            if (installState == InstallState.Installed) throw new InvalidOperationException("The application is already installed.");
             Print("install");
             installState = InstallState.Installed;
             return true;
@@ -145,7 +146,6 @@ namespace System.Windows.Threading
     internal class DispatcherSynchronizationContext : SynchronizationContext
     {
         public override void Post(SendOrPostCallback d, object state) { Deployment.Current.Dispatcher.BeginInvoke(delegate { d(state); }); }
-        public override SynchronizationContext CreateCopy() { return this; }
     }
 }
 
@@ -195,12 +195,12 @@ namespace System.Windows.Input
         {
             if (kind == "enter" || kind == "leave")
             {
-                MouseEventArgs e = new MouseEventArgs { Absolute = absolute, OriginalSource = target };
+                MouseEventArgs e = new MouseEventArgs { Absolute = absolute };
                 if (kind == "enter") target.OnMouseEnter(e); else target.OnMouseLeave(e);
                 return;
             }
             if (Captured != null) target = Captured;
-            MouseButtonEventArgs args = new MouseButtonEventArgs { Absolute = absolute, OriginalSource = target };
+            MouseButtonEventArgs args = new MouseButtonEventArgs { Absolute = absolute };
             for (UIElement e = target; e != null && !args.Handled; e = e.VisualParent)
             {
                 if (kind == "down") e.OnMouseLeftButtonDown(args);
@@ -222,14 +222,9 @@ namespace System.Windows.Browser
     {
         internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
         public void SetProperty(string name, object value) { Properties[name] = value; }
-        public object GetProperty(string name) { object v; return Properties.TryGetValue(name, out v) ? v : null; }
     }
 
-    public class HtmlObject : ScriptObject
-    {
-    }
-
-    public class HtmlElement : HtmlObject
+    public class HtmlElement : ScriptObject
     {
         internal string TagName;
         public void SetAttribute(string name, string value) { Properties[name] = value; }
@@ -237,19 +232,20 @@ namespace System.Windows.Browser
         /// <summary>Prints the text of an inserted script; the stand-in browser runs no JavaScript.</summary>
         public void AppendChild(HtmlElement element)
         {
-            if (element.TagName == "script") Application.Print("script " + element.GetProperty("text"));
+            if (element.TagName == "script") Application.Print("script " + element.Properties["text"]);
         }
     }
 
-    public class HtmlDocument : HtmlObject
+    public class HtmlDocument : ScriptObject
     {
-        internal Uri Address = new Uri("http://localhost/TestPage.html");
+        internal static readonly Uri TestPage = new Uri("http://localhost/TestPage.html");
+        internal Uri Address = TestPage;
         public Uri DocumentUri { get { return Address; } }
         public HtmlElement DocumentElement { get; } = new HtmlElement { TagName = "html" };
         public HtmlElement CreateElement(string tagName) { return new HtmlElement { TagName = tagName }; }
     }
 
-    public class HtmlWindow : HtmlObject
+    public class HtmlWindow : ScriptObject
     {
         public void Navigate(Uri navigateToUri) { Application.Print("navigate " + navigateToUri.OriginalString + " _self"); }
         public void Navigate(Uri navigateToUri, string target) { Application.Print("navigate " + navigateToUri.OriginalString + " " + target); }

@@ -123,7 +123,7 @@ namespace System.Windows.Media
         public override string ToString() { return Text; }
     }
 
-    public enum Stretch { None, Fill, Uniform, UniformToFill }
+    public enum Stretch { None, Fill, Uniform }
 
     public abstract class ImageSource : DependencyObject
     {

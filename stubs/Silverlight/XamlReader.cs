@@ -151,7 +151,6 @@ namespace System.Windows.Markup
                 else
                     SetContent(target, Build(child, context));
             }
-            if (!element.HasElements && element.Value.Trim().Length > 0) SetContent(target, element.Value.Trim());
             context.Building.Remove(target);
         }
 
@@ -165,7 +164,6 @@ namespace System.Windows.Markup
         private static void SetContent(object target, object content)
         {
             ContentPropertyAttribute attribute = (ContentPropertyAttribute)Attribute.GetCustomAttribute(target.GetType(), typeof(ContentPropertyAttribute));
-            if (target is TextBlock) { ((TextBlock)target).Text = (string)content; return; }
             PropertyInfo property = Property(target.GetType(), attribute.Name);
             object current = property.GetValue(target);
             if (current is IList && !(content is IList)) ((IList)current).Add(content);
@@ -209,7 +207,6 @@ namespace System.Windows.Markup
 
         internal static object Convert(string s, Type type, object context)
         {
-            type = Nullable.GetUnderlyingType(type) ?? type;
             if (type == typeof(string) || type == typeof(object)) return s;
             if (type == typeof(double)) return Number(s);
             if (type == typeof(int)) return int.Parse(s, CultureInfo.InvariantCulture);
@@ -218,26 +215,23 @@ namespace System.Windows.Markup
             if (type == typeof(Thickness))
             {
                 double[] n = Numbers(s);
-                return n.Length == 1 ? new Thickness(n[0]) : n.Length == 2 ? new Thickness(n[0], n[1], n[0], n[1]) : new Thickness(n[0], n[1], n[2], n[3]);
+                return n.Length == 1 ? new Thickness(n[0]) : new Thickness(n[0], n[1], n[2], n[3]);
             }
             if (type == typeof(Point)) { double[] n = Numbers(s); return new Point(n[0], n[1]); }
             if (type == typeof(Color))
             {
                 if (!s.StartsWith("#")) return typeof(Colors).GetProperty(s).GetValue(null);
                 uint v = uint.Parse(s.Substring(1), NumberStyles.HexNumber);
-                return Color.FromArgb(s.Length == 7 ? (byte)255 : (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
+                return Color.FromArgb((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
             }
             if (type == typeof(Brush)) return new SolidColorBrush((Color)Convert(s, typeof(Color), context));
             if (type == typeof(ImageSource)) return new BitmapImage(new Uri(s, UriKind.RelativeOrAbsolute));
-            if (type == typeof(Uri)) return new Uri(s, UriKind.RelativeOrAbsolute);
             if (type == typeof(Geometry)) return new Geometry { Text = s };
             if (type == typeof(Cursor)) return typeof(Cursors).GetField(s).GetValue(null);
             if (type == typeof(GridLength))
                 return s == "Auto" ? new GridLength(0, false, true) : s.EndsWith("*") ? new GridLength(s == "*" ? 1 : Number(s.TrimEnd('*')), true) : new GridLength(Number(s));
             if (type == typeof(Duration)) return new Duration(TimeSpan.Parse(s, CultureInfo.InvariantCulture));
-            if (type == typeof(TimeSpan)) return TimeSpan.Parse(s, CultureInfo.InvariantCulture);
             if (type == typeof(PropertyPath)) return new PropertyPath(s);
-            if (type == typeof(TextDecorationCollection)) return TextDecorations.Underline;
             throw new ArgumentException("Cannot convert '" + s + "' to " + type.Name);
         }
     }
