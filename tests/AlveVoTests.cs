@@ -30,21 +30,24 @@ namespace Tests
                 Assert.Contains("http://www.blogfeed.example/proxy.asp", asked);
                 Assert.Contains("http://www.blogfeed.example/twitter.asp", asked);
             }
-            Session unreachable = new Session("AlveVo");
-            unreachable.Run("wait 300");
-            Assert.Empty(Titles(unreachable, "rssList"));
+            using (new LoopbackServer(null))
+            {
+                Session unreachable = new Session("AlveVo");
+                unreachable.Run("wait 300");
+                Assert.Empty(Titles(unreachable, "rssList"));
+            }
         }
 
         [Fact]
         public void PointerMovesTheCameraAndReprojectsThePanel()
         {
             Session page = new Session("AlveVo");
-            page.Run("move Panel3D 100 50");
+            page.Run("move LayoutRoot 400 300");
             ViewPanel3D panel = page.Find<ViewPanel3D>("Panel3D");
-            Assert.Equal(300, panel.X);
-            Assert.Equal(50 - panel.ActualHeight / 2, panel.Y);
+            Assert.Equal(0, panel.X);
+            Assert.Equal(300 - panel.AbsolutePosition.Y - panel.ActualHeight / 2, panel.Y);
             Rectangle far = page.Find<Rectangle>("Far");
-            Assert.Equal(panel.ActualWidth / 2 - 30 + (-100 - 300) * 0.5, far.Offset.X, 6);
+            Assert.Equal(panel.ActualWidth / 2 - 30 + (-100 - 0) * 0.5, far.Offset.X, 6);
             Assert.Equal(panel.ActualHeight / 2 - 30 - (50 - panel.Y) * 0.5, far.Offset.Y, 6);
             Assert.Equal(1, ((MatrixTransform)far.RenderTransform).Matrix.M11);
             Assert.Equal(0, ((ScaleTransform)page.Find<Rectangle>("Behind").RenderTransform).ScaleX);

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>A loopback server answering every request, proxied or not, with one body.</summary>
+    /// <summary>A loopback server answering every request, proxied or not, with one body; with no answer, a closed port that refuses at once.</summary>
     public sealed class LoopbackServer : IDisposable
     {
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -20,6 +20,7 @@ namespace Tests
         {
             listener.Start();
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            if (answer == null) { listener.Stop(); return; }
             new Thread(() =>
             {
                 try
@@ -110,6 +111,9 @@ namespace Tests
             Assert.Contains("this);\n\n// page script", page.Find<TextBox>("SampleCodeBox").Text);
             page.Run("click NextBtn");
             Assert.Equal("Rounded button", window.Title);
+            page.Run("click NextBtn");
+            Assert.Equal("<Image Source=\"photo.png\"><Image.Effect><DropShadowEffect ShadowDepth=\"4\" /></Image.Effect></Image>", page.Find<TextBox>("SampleCodeBox").Text.Replace("\n", ""));
+            page.Run("click BackBtn");
             page.Run("click style");
             Assert.Empty(ChildWindow.Open);
             Assert.Equal("style", page.Find<TextBox>("SearchBox").Text);
@@ -141,6 +145,8 @@ namespace Tests
             Assert.Equal("navigate http://www.codesamples.example _blank\nnavigate mailto:contact@codesamples.example?Subject=ZensaNo Code Browser New Addition _blank\n", printed.Replace("\r", ""));
             printed = page.Run("select CodeSamplesList 9");
             Assert.StartsWith("eval throw new Error(\"Unhandled Error in Silverlight Application Object reference not set", printed);
+            Assert.Contains("\\n", printed);
+            Assert.Single(printed.Trim().Split('\n'));
             Assert.True(page.Browser.Run("show"));
         }
 
@@ -159,9 +165,12 @@ namespace Tests
                 Assert.Equal(expected, page.Find<TextBlock>("NewVersion").Visibility);
                 Assert.Equal(expected == Visibility.Visible, page.Run("click NewVersion").Contains("navigate http://www.codesamples.example/ _blank"));
             }
-            Session unreachable = new Session("IxdeTor", Site);
-            unreachable.Run("wait 300");
-            Assert.Equal(Visibility.Collapsed, unreachable.Find<TextBlock>("NewVersion").Visibility);
+            using (new LoopbackServer(null))
+            {
+                Session unreachable = new Session("IxdeTor", Site);
+                unreachable.Run("wait 300");
+                Assert.Equal(Visibility.Collapsed, unreachable.Find<TextBlock>("NewVersion").Visibility);
+            }
         }
     }
 }

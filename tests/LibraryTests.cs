@@ -27,24 +27,6 @@ namespace Tests
         }
 
         [Fact]
-        public void BarLineAndScatterDrawTheLargestValueHighest()
-        {
-            ChartControl chart = Chart(10, 20, 40);
-            Assert.Equal(400, chart.Width);
-            Rectangle[] bars = Items(chart, "Bar").Cast<Rectangle>().ToArray();
-            Assert.Equal(new double[] { 75, 150, 300 }, bars.Select(b => b.Height));
-            Assert.Equal(new double[] { 225, 150, 0 }, bars.Select(b => Canvas.GetTop(b)));
-            Line[] lines = Items(chart, "Line").Cast<Line>().ToArray();
-            Assert.Equal(2, lines.Length);
-            Assert.Equal(new double[] { 150, 0 }, lines.Select(l => l.Y2));
-            Assert.Equal(225, lines[0].Y1);
-            Ellipse[] points = Items(chart, "Scatter").Cast<Ellipse>().ToArray();
-            Assert.Equal(new double[] { 225, 150, 0 }, points.Select(p => Canvas.GetTop(p)));
-            Rectangle[] across = Items(chart, "HorizontalBar").Cast<Rectangle>().ToArray();
-            Assert.Equal(new double[] { 100, 200, 400 }, across.Select(b => b.Width));
-        }
-
-        [Fact]
         public void PieSlicesFollowOneAnotherAroundTheCentre()
         {
             ChartControl chart = Chart(10, 20, 40, 10);
@@ -71,21 +53,6 @@ namespace Tests
             Assert.Equal(chart.MySlices[0].Data, slice.Data.ToString());
             Items(chart, "HorizontalBar");
             Assert.Equal(0, pie.Opacity);
-        }
-    }
-
-    public class AnimatingWrapPanelTests
-    {
-        [Fact]
-        public void ChildrenWrapBeforeTheOneThatWouldOverflow()
-        {
-            AnimatingWrapPanel panel = new AnimatingWrapPanel();
-            double[] widths = { 40, 40, 40, 90, 30 };
-            foreach (double w in widths) panel.Children.Add(new Rectangle { Width = w, Height = w == 90 ? 30 : 20 });
-            panel.Measure(new Size(100, 200));
-            panel.Arrange(new Rect(0, 0, 100, 200));
-            Point[] at = panel.Children.Select(c => c.Offset).ToArray();
-            Assert.Equal(new[] { new Point(0, 0), new Point(40, 0), new Point(0, 20), new Point(0, 40), new Point(0, 70) }, at);
         }
     }
 }

@@ -59,11 +59,18 @@ namespace Tests
         [Fact]
         public void DraggingTheDialTurnsTheSpines()
         {
-            page.Run("click UTSP003ExecuteBtn", "down NewKnobControl 200 100", "move NewKnobControl 100 0");
+            page.Run("click UTSP003ExecuteBtn");
+            double angle = -1;
+            page.Find<Dial>("NewKnobControl").PositionChangedEvent += (s, e) => angle = e.Angle;
+            page.Run("down NewKnobControl 200 100");
+            Assert.Equal(90, angle, 6);
+            page.Run("move NewKnobControl 100 0");
             Assert.Equal(0, ((RotateTransform)page.Find<Grid>("Spines_Rotate_Me").RenderTransform).Angle, 6);
             page.Run("move NewKnobControl 0 100", "up NewKnobControl 0 100", "move NewKnobControl 100 200");
             Assert.Equal(270, ((RotateTransform)page.Find<Grid>("Spines_Rotate_Me").RenderTransform).Angle, 6);
+            Assert.Equal(270, angle, 6);
             Assert.Null(page.Find<Grid>("TickPointer_No_Rotate").RenderTransform);
+            Assert.Null(page.Find<Grid>("Base_No_Rotate").RenderTransform);
         }
 
         [Fact]
@@ -121,16 +128,21 @@ namespace Tests
         [Fact]
         public void ChartButtonsRedrawTheChart()
         {
+            System.Func<System.Collections.Generic.IEnumerable<double>, double[]> round = xs => xs.Select(x => System.Math.Round(x, 3)).ToArray();
+            double[] values = { 25, 35, 45, 27, 127, 95, 20, 75, 82 };
+            double[] tops = round(values.Select(v => 300 - v / 127 * 300));
             page.Run("click UTSP009ExecuteBtn");
             Canvas items = page.Find<Canvas>("ItemStackPanel");
-            Assert.Equal(9, items.Children.OfType<Rectangle>().Count());
+            Assert.Equal(tops, round(items.Children.OfType<Rectangle>().Select(Canvas.GetTop)));
+            Assert.Equal(round(values.Select(v => v / 127 * 300)), round(items.Children.OfType<Rectangle>().Select(b => b.Height)));
             page.Run("click LineBtn");
-            Assert.Equal(8, items.Children.OfType<Line>().Count());
-            Assert.Equal(0, items.Children.OfType<Line>().Min(l => l.Y2));
+            Line[] lines = items.Children.OfType<Line>().ToArray();
+            Assert.Equal(tops.Skip(1), round(lines.Select(l => l.Y2)));
+            Assert.Equal(tops[0], lines[0].Y1, 3);
             page.Run("click ScatterBtn");
-            Assert.Equal(9, items.Children.OfType<Ellipse>().Count());
+            Assert.Equal(tops, round(items.Children.OfType<Ellipse>().Select(Canvas.GetTop)));
             page.Run("click HorizontalBtn");
-            Assert.Equal(400, items.Children.OfType<Rectangle>().Max(r => r.Width));
+            Assert.Equal(round(values.Select(v => v / 127 * 400)), round(items.Children.OfType<Rectangle>().Select(b => b.Width)));
         }
 
         [Fact]

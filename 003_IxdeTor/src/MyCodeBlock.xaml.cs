@@ -92,7 +92,7 @@ namespace IxdeTor
             InputCode = InputCode.Replace(" : ", " : \n");
             InputCode = InputCode.Replace("}", "\n}");
             InputCode = InputCode.Replace("{", "\n{\n");
-            InputCode = InputCode.Replace("<Image.", "\n<Image");
+            InputCode = InputCode.Replace("<Image.", "\n<Image.");
             InputCode = InputCode.Replace("><", ">\n<");
             InputCode = InputCode.Replace(">public", ">\n\npublic");
             InputCode = InputCode.Replace("}public", "}\n\npublic");

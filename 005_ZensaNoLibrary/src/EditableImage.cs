@@ -5,8 +5,8 @@ using BigGustave;
 namespace ZensaNoLibrary
 {
     /// <summary>
-    /// A picture whose pixels are set one by one and handed out as a PNG stream. Buffer holds the
-    /// pixels row by row, four bytes each: red, green, blue, alpha.
+    /// A picture whose pixels are set one by one and handed out as a PNG stream. The pixels are kept
+    /// row by row, four bytes each: red, green, blue, alpha.
     /// </summary>
     public class EditableImage
     {
@@ -19,12 +19,6 @@ namespace ZensaNoLibrary
             _Width = Width;
             _Height = Height;
             _Buffer = new byte[Width * Height * 4];
-        }
-
-        public byte[] Buffer
-        {
-            get { return _Buffer; }
-            set { _Buffer = value; }
         }
 
         public void SetPixel(int col, int row, byte red, byte green, byte blue, byte alpha)

@@ -8,12 +8,8 @@ namespace ZensaNoLibrary
         public Slice(string data, string centerY, string centerX)
         {
             Data = data;
-            CenterY = centerY;
-            CenterX = centerX;
         }
 
         public string Data { get; set; }
-        public string CenterY { get; set; }
-        public string CenterX { get; set; }
     }
 }

@@ -13,8 +13,6 @@ namespace ZensaNoLibrary.Eventing
         }
 
         public RoutedEventEx RoutedEvent { get; private set; }
-        public object Source { get; set; }
-        public bool Handled { get; set; }
     }
 
     public static class EventManagerEx
@@ -26,9 +24,8 @@ namespace ZensaNoLibrary.Eventing
     }
 
     /// <summary>
-    /// Handlers of custom routed events, kept per element. A raised event reaches the element's own
-    /// handlers and, when it bubbles, each ancestor's in turn until one marks it handled; a tunnelling
-    /// one goes the other way, from the root down.
+    /// Handlers of custom routed events, kept per element. A raised event bubbles: it reaches the
+    /// element's own handlers and then each ancestor's in turn.
     /// </summary>
     public static class UIElementExtensions
     {
@@ -55,21 +52,7 @@ namespace ZensaNoLibrary.Eventing
 
         public static void RaiseEventEx(this UIElement element, RoutedEventArgsEx args)
         {
-            args.Source = element;
-            List<UIElement> Route = new List<UIElement>();
             for (UIElement Step = element; Step != null; Step = Step is FrameworkElement ? ((FrameworkElement)Step).Parent as UIElement : null)
-            {
-                Route.Add(Step);
-                if (args.RoutedEvent.RoutingStrategy == RoutingStrategy.Direct)
-                {
-                    break;
-                }
-            }
-            if (args.RoutedEvent.RoutingStrategy == RoutingStrategy.Tunnel)
-            {
-                Route.Reverse();
-            }
-            foreach (UIElement Step in Route)
             {
                 Dictionary<RoutedEventEx, List<Delegate>> ByEvent;
                 if (Handlers.TryGetValue(Step, out ByEvent) && ByEvent.ContainsKey(args.RoutedEvent))
@@ -78,10 +61,6 @@ namespace ZensaNoLibrary.Eventing
                     {
                         Handler.DynamicInvoke(Step, args);
                     }
-                }
-                if (args.Handled)
-                {
-                    break;
                 }
             }
         }

@@ -1,13 +1,10 @@
 namespace ZensaNoLibrary.Eventing
 {
     /// <summary>
-    /// How a RoutedEventEx travels: up through the ancestors, only to the element raising it, or
-    /// down from the root.
+    /// How a RoutedEventEx travels: up through the ancestors.
     /// </summary>
     public enum RoutingStrategy
     {
-        Bubble,
-        Direct,
-        Tunnel
+        Bubble
     }
 }
