@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -118,7 +120,7 @@ namespace Tests
             page.Run("click UTSP008ExecuteBtn", "enter InkArea 30 30", "down InkArea 40 40", "move InkArea 50 60", "up InkArea 70 90");
             Grid fx = page.Find<Grid>("InkArea");
             StrokeCollection strokes = fx.Children.OfType<InkPresenter>().Single().Strokes;
-            Assert.Equal(new[] { 40.0, 50, 70 }, strokes.Single().StylusPoints.Select(p => System.Math.Round(p.X, 6)));
+            Assert.Equal(new[] { 40.0, 50, 70 }, strokes.Single().StylusPoints.Select(p => Math.Round(p.X, 6)));
             Ellipse cursor = (Ellipse)fx.Children.OfType<Canvas>().Last(c => !(c is InkPresenter)).Children.Single();
             Assert.Equal(50, Canvas.GetLeft(cursor), 6);
             page.Run("leave InkArea 0 0");
@@ -128,7 +130,7 @@ namespace Tests
         [Fact]
         public void ChartButtonsRedrawTheChart()
         {
-            System.Func<System.Collections.Generic.IEnumerable<double>, double[]> round = xs => xs.Select(x => System.Math.Round(x, 3)).ToArray();
+            Func<IEnumerable<double>, double[]> round = xs => xs.Select(x => Math.Round(x, 3)).ToArray();
             double[] values = { 25, 35, 45, 27, 127, 95, 20, 75, 82 };
             double[] tops = round(values.Select(v => 300 - v / 127 * 300));
             page.Run("click UTSP009ExecuteBtn");

@@ -9,7 +9,6 @@ namespace ZensaNo
         public App()
         {
             this.Startup += this.Application_Startup;
-            this.Exit += this.Application_Exit;
             this.UnhandledException += this.Application_UnhandledException;
 
             InitializeComponent();
@@ -18,11 +17,6 @@ namespace ZensaNo
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             this.RootVisual = new Page();
-        }
-
-        private void Application_Exit(object sender, EventArgs e)
-        {
-
         }
 
         private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)

@@ -10,7 +10,6 @@ namespace AlveVo
         public App()
         {
             this.Startup += this.Application_Startup;
-            this.Exit += this.Application_Exit;
             this.UnhandledException += this.Application_UnhandledException;
 
             InitializeComponent();
@@ -35,11 +34,6 @@ namespace AlveVo
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             this.RootVisual = new MainPage();
-        }
-
-        private void Application_Exit(object sender, EventArgs e)
-        {
-
         }
 
         private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)

@@ -365,9 +365,8 @@ namespace System.Windows
             }
             if (oldSize.Width != RenderSize.Width || oldSize.Height != RenderSize.Height)
             {
-                SizeChangedEventArgs e = new SizeChangedEventArgs();
                 oldSize = RenderSize;
-                if (SizeChanged != null) SizeChanged(this, e);
+                if (SizeChanged != null) SizeChanged(this, new SizeChangedEventArgs());
             }
             foreach (UIElement child in new List<UIElement>(VisualChildren))
                 if (child is FrameworkElement) ((FrameworkElement)child).RaiseLayoutEvents();
@@ -391,7 +390,6 @@ namespace System.Windows
     public class Deployment
     {
         public static readonly Deployment Current = new Deployment();
-        private readonly Threading.Dispatcher dispatcher = new Threading.Dispatcher();
-        public Threading.Dispatcher Dispatcher { get { return dispatcher; } }
+        public Threading.Dispatcher Dispatcher { get; } = new Threading.Dispatcher();
     }
 }
