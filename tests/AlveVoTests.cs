@@ -42,12 +42,12 @@ namespace Tests
         public void PointerMovesTheCameraAndReprojectsThePanel()
         {
             Session page = new Session("AlveVo");
-            page.Run("move LayoutRoot 400 300");
+            page.Run("move LayoutRoot 100 300");
             ViewPanel3D panel = page.Find<ViewPanel3D>("Panel3D");
-            Assert.Equal(0, panel.X);
+            Assert.Equal(300, panel.X);
             Assert.Equal(300 - panel.AbsolutePosition.Y - panel.ActualHeight / 2, panel.Y);
             Rectangle far = page.Find<Rectangle>("Far");
-            Assert.Equal(panel.ActualWidth / 2 - 30 + (-100 - 0) * 0.5, far.Offset.X, 6);
+            Assert.Equal(panel.ActualWidth / 2 - 30 + (-100 - 300) * 0.5, far.Offset.X, 6);
             Assert.Equal(panel.ActualHeight / 2 - 30 - (50 - panel.Y) * 0.5, far.Offset.Y, 6);
             Assert.Equal(1, ((MatrixTransform)far.RenderTransform).Matrix.M11);
             Assert.Equal(0, ((ScaleTransform)page.Find<Rectangle>("Behind").RenderTransform).ScaleX);

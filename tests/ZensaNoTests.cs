@@ -92,7 +92,7 @@ namespace Tests
         {
             string shown = page.Run("click UTSP005ExecuteBtn", "show");
             Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("Path at") && l.Contains(" L 200,150 Z")));
-            Assert.Contains("\"Blank Test\"", shown);
+            Assert.Contains("foreground=#FF000000", shown.Split('\n').Single(l => l.Contains("\"Blank Test\"")));
         }
 
         [Fact]

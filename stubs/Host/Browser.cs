@@ -90,7 +90,10 @@ namespace Host
             return Hit(top, at) ?? (top is ChildWindow ? top : null);
         }
 
-        /// <summary>Collapsed and not hit-test visible elements are never hit, nor a panel or border without a background itself.</summary>
+        /// <summary>
+        /// Collapsed and not hit-test visible elements are never hit, nor a panel or border without a background itself,
+        /// nor an items control other than a list box, which draws only its items.
+        /// </summary>
         private static UIElement Hit(UIElement e, Point at)
         {
             if (e.Visibility != Visibility.Visible || !e.IsHitTestVisible) return null;
@@ -100,7 +103,7 @@ namespace Host
                 if (hit != null) return hit;
             }
             Point p = e.AbsolutePosition;
-            bool drawn = e is Panel ? ((Panel)e).Background != null : !(e is Border) || ((Border)e).Background != null;
+            bool drawn = e is Panel ? ((Panel)e).Background != null : e is Border ? ((Border)e).Background != null : !(e is ItemsControl) || e is ListBox;
             return drawn && at.X >= p.X && at.Y >= p.Y && at.X <= p.X + e.RenderSize.Width && at.Y <= p.Y + e.RenderSize.Height ? e : null;
         }
 
