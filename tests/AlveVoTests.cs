@@ -66,6 +66,9 @@ namespace Tests
                 "navigate http://www.blogfeed.example/gallery.html _Top",
                 "navigate http://www.blogfeed.example/Simon.html _blank",
             }, printed.Trim().Split('\n').Select(l => l.Trim()));
+            // A page may hold more cloud images of each kind than this one does.
+            new CloudImage();
+            new CloudImageLocal();
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -31,14 +32,16 @@ namespace Tests
         {
             ChartControl chart = Chart(10, 20, 40, 10);
             Items(chart, "Pie");
-            Items(chart, "Pie");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Items(chart, "Pie"); } finally { CultureInfo.CurrentCulture = culture; }
             ItemsControl pie = (ItemsControl)chart.FindName("PieChartItemsControl");
             Assert.Equal(4, chart.MySlices.Count);
             double[] spans = { 45, 90, 180, 45 };
             double start = 0;
             for (int i = 0; i < 4; i++)
             {
-                double[] n = chart.MySlices[i].Data.Split(new[] { 'M', 'A', 'L', 'Z', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(double.Parse).ToArray();
+                double[] n = chart.MySlices[i].Data.Split(new[] { 'M', 'A', 'L', 'Z', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
                 double end = start + spans[i];
                 Assert.Equal(200 + 150 * Math.Sin(end * Math.PI / 180), n[0], 6);
                 Assert.Equal(150 - 150 * Math.Cos(end * Math.PI / 180), n[1], 6);
@@ -53,6 +56,8 @@ namespace Tests
             Assert.Equal(chart.MySlices[0].Data, slice.Data.ToString());
             Items(chart, "HorizontalBar");
             Assert.Equal(0, pie.Opacity);
+            Assert.Empty(Items(Chart(), "Bar"));
+            Assert.Empty(Items(Chart(), "HorizontalBar"));
         }
     }
 }

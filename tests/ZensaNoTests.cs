@@ -90,7 +90,8 @@ namespace Tests
         [Fact]
         public void BlankTestDrawsAPie()
         {
-            string shown = page.Run("click UTSP005ExecuteBtn", "show");
+            string shown = page.Run("click UTSP005ExecuteBtn", "click UTSP005ExecuteBtn", "show");
+            Assert.DoesNotContain("Unhandled Error", shown);
             Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("Path at") && l.Contains(" L 200,150 Z")));
             Assert.Contains("foreground=#FF000000", shown.Split('\n').Single(l => l.Contains("\"Blank Test\"")));
         }
@@ -117,14 +118,21 @@ namespace Tests
         [Fact]
         public void DraggingOnFXDrawsInkUnderTheCustomCursor()
         {
-            page.Run("click UTSP008ExecuteBtn", "enter InkArea 30 30", "down InkArea 40 40", "move InkArea 50 60", "up InkArea 70 90");
+            string printed = page.Run("click UTSP008ExecuteBtn", "click UTSP008ExecuteBtn");
             Grid fx = page.Find<Grid>("InkArea");
+            FX.SetCustomCursor(fx, new Ellipse { Width = 10, Height = 10, IsHitTestVisible = false });
+            printed += page.Run("enter InkArea 30 30", "down InkArea 40 40", "move InkArea 50 60", "up InkArea 70 90");
             StrokeCollection strokes = fx.Children.OfType<InkPresenter>().Single().Strokes;
             Assert.Equal(new[] { 40.0, 50, 70 }, strokes.Single().StylusPoints.Select(p => Math.Round(p.X, 6)));
             Ellipse cursor = (Ellipse)fx.Children.OfType<Canvas>().Last(c => !(c is InkPresenter)).Children.Single();
             Assert.Equal(50, Canvas.GetLeft(cursor), 6);
-            page.Run("leave InkArea 0 0");
+            printed += page.Run("leave InkArea 0 0");
             Assert.Single(fx.Children);
+            Border frame = new Border { Name = "Frame", Width = 20, Height = 20, Background = new SolidColorBrush(Colors.White) };
+            FX.SetCustomCursor(frame, new Ellipse());
+            fx.Children.Add(frame);
+            printed += page.Run("enter Frame", "leave Frame");
+            Assert.DoesNotContain("Unhandled Error", printed);
         }
 
         [Fact]
@@ -175,7 +183,10 @@ namespace Tests
             Assert.Equal(set.Height * 31 / 26, set.Width);
             Assert.NotEqual(set.GetPixel(0, 0), set.GetPixel(set.Width * 2 / 3, set.Height / 2));
             page.Run("down img3 100 100", "move img3 200 150", "up img3 200 150", "wait 3000", "save img3 " + file);
-            Assert.NotEqual(set.Width, BigGustave.Png.Open(File.ReadAllBytes(file)).Width);
+            int zoomed = BigGustave.Png.Open(File.ReadAllBytes(file)).Width;
+            Assert.NotEqual(set.Width, zoomed);
+            page.Run("click img3", "wait 3000", "save img3 " + file);
+            Assert.Equal(zoomed, BigGustave.Png.Open(File.ReadAllBytes(file)).Width);
             File.Delete(file);
         }
 
@@ -185,6 +196,8 @@ namespace Tests
             page.Run("click UTSP011ExecuteBtn");
             AnimatingWrapPanel panel = page.Find<AnimatingWrapPanel>("MyAnimatingWrapPanel");
             Assert.Equal(new[] { 0.0, 0, 0, 60, 60 }, panel.Children.Select(c => c.Offset.Y));
+            panel.Measure(new Size(400, double.PositiveInfinity));
+            Assert.Equal(new Size(400, 0), panel.DesiredSize);
         }
     }
 }

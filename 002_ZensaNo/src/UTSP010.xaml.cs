@@ -225,6 +225,13 @@ namespace ZensaNo
 
         private void BW_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A render that failed has no result; the error is reported as a failed image is.
+            if (e.Error != null)
+            {
+                wait.Visibility = Visibility.Collapsed;
+                HtmlPage.Window.Alert(e.Error.Message);
+                return;
+            }
             BitmapImage bi = new BitmapImage();
             // DoMandelbrot sets Result to an EditableImage. This handler runs on the UI thread, so
             // it may set image sources.
@@ -277,6 +284,7 @@ namespace ZensaNo
             }
             // The file is decoded, so the picture comes out at its own size whatever the control's.
             BigGustave.Png png = BigGustave.Png.Open(stream);
+            stream.Close();
             tmpImg = new EditableImage(png.Width, png.Height);
             ei = new EditableImage(png.Width, png.Height);
             for (int i = 0; i < png.Width * png.Height; i++)
@@ -356,6 +364,11 @@ namespace ZensaNo
             i.ReleaseMouseCapture();
             _captured = false;
             select.Visibility = Visibility.Collapsed;
+            // A click without a drag marks no box, and a box with no size would collapse the range.
+            if (select.Width == 0 || select.Height == 0)
+            {
+                return;
+            }
 
             double xdelta = this._xmax - this._xmin;
             double ydelta = this._ymax - this._ymin;

@@ -27,15 +27,15 @@ namespace ZensaNoLibrary {
         double CenterX = 0;
         double CenterY = 0;
         double Radius = 0;
-        public readonly DependencyProperty TypeProperty = DependencyProperty.Register("Type", typeof(string), typeof(ChartControl), null);
-        public readonly DependencyProperty BackgroundImageSourceProperty = DependencyProperty.Register("BackgroundImageSource", typeof(string), typeof(ChartControl), null);
-        public readonly DependencyProperty LabelSubTitleProperty = DependencyProperty.Register("LabelSubTitle", typeof(string), typeof(ChartControl), null);
-        public readonly DependencyProperty LabelTitleProperty = DependencyProperty.Register("LabelTitle", typeof(string), typeof(ChartControl), null);
-        public readonly DependencyProperty LabelTitleLocationProperty = DependencyProperty.Register("LabelTitleLocation", typeof(string), typeof(ChartControl), null);
-        public readonly DependencyProperty TitleLabelColorProperty = DependencyProperty.Register("TitleLabelColor", typeof(Color), typeof(ChartControl), null);
-        public readonly DependencyProperty TitleLabelSizeProperty = DependencyProperty.Register("TitleLabelSize", typeof(double), typeof(ChartControl), null);
-        public readonly DependencyProperty ShowGridProperty = DependencyProperty.Register("ShowGrid", typeof(bool), typeof(ChartControl), null);
-        public readonly DependencyProperty AnimationTypeProperty = DependencyProperty.Register("AnimationType", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty TypeProperty = DependencyProperty.Register("Type", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty BackgroundImageSourceProperty = DependencyProperty.Register("BackgroundImageSource", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty LabelSubTitleProperty = DependencyProperty.Register("LabelSubTitle", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty LabelTitleProperty = DependencyProperty.Register("LabelTitle", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty LabelTitleLocationProperty = DependencyProperty.Register("LabelTitleLocation", typeof(string), typeof(ChartControl), null);
+        public static readonly DependencyProperty TitleLabelColorProperty = DependencyProperty.Register("TitleLabelColor", typeof(Color), typeof(ChartControl), null);
+        public static readonly DependencyProperty TitleLabelSizeProperty = DependencyProperty.Register("TitleLabelSize", typeof(double), typeof(ChartControl), null);
+        public static readonly DependencyProperty ShowGridProperty = DependencyProperty.Register("ShowGrid", typeof(bool), typeof(ChartControl), null);
+        public static readonly DependencyProperty AnimationTypeProperty = DependencyProperty.Register("AnimationType", typeof(string), typeof(ChartControl), null);
         /// <summary>
         /// Reads Width and Height, so it needs the explicit size from the XAML; with Width 400 and
         /// Height 300 this gives CenterX 200, CenterY 150 and Radius 150, the smaller half, so a
@@ -150,7 +150,7 @@ namespace ZensaNoLibrary {
         }
         /// <summary>
         /// Draws everything from the current property values and data; Type picks the chart, and an
-        /// unknown or null Type draws only the grid, image and labels.
+        /// unknown or null Type, or a chart with no data items, draws only the grid, image and labels.
         /// </summary>
         public void RenderChart() {
             double increment;
@@ -271,7 +271,7 @@ namespace ZensaNoLibrary {
             // charts.
             PieChartItemsControl.SetValue(Canvas.LeftProperty, -5000.0);
             PieChartItemsControl.Opacity = 0;
-            HightestValue = DataCollection[0].DataPoint;
+            HightestValue = DataCollection.Count > 0 ? DataCollection[0].DataPoint : 0;
             for (int iLoop = 0; iLoop < DataCollection.Count; iLoop++) {
                 if (DataCollection[iLoop].DataPoint > HightestValue) {
                     HightestValue = DataCollection[iLoop].DataPoint;
@@ -316,7 +316,7 @@ namespace ZensaNoLibrary {
             ItemStackPanel.Children.Clear();
             PieChartItemsControl.SetValue(Canvas.LeftProperty, -5000.0);
             PieChartItemsControl.Opacity = 0;
-            HightestValue = DataCollection[0].DataPoint;
+            HightestValue = DataCollection.Count > 0 ? DataCollection[0].DataPoint : 0;
             for (int iLoop = 0; iLoop < DataCollection.Count; iLoop++) {
                 if (DataCollection[iLoop].DataPoint > HightestValue) {
                     HightestValue = DataCollection[iLoop].DataPoint;
@@ -408,7 +408,7 @@ namespace ZensaNoLibrary {
                 double tempSinValue2 = ItemSlicePointSin(Radius, ThisDegree);
                 double tempCosValue2 = ItemSlicePointCos(Radius, ThisDegree);
                 //Build Slice
-                string SliceData = "M " + tempSinValue + "," + tempCosValue + " A " + Radius.ToString() + ", " + Radius.ToString() + " " + ShowDegree.ToString() + " " + LargeFlag + " 0 " + tempSinValue2 + "," + tempCosValue2 + " " + " L " + CenterX.ToString() + "," + CenterY.ToString() + " Z";
+                string SliceData = string.Format(System.Globalization.CultureInfo.InvariantCulture, "M {0},{1} A {2}, {2} {3} {4} 0 {5},{6}  L {7},{8} Z", tempSinValue, tempCosValue, Radius, ShowDegree, LargeFlag, tempSinValue2, tempCosValue2, CenterX, CenterY);
                 //This would normally be an addition for the whole slice, but for some reason WPF returned no errors and no values in the explicit slice lines
                 //For Silverlight, washing this through the ItemsControl required feeding the objects version, so it seems like a bug
                 MySlices.Add(new Slice(SliceData, CenterY.ToString(), CenterX.ToString()));

@@ -58,10 +58,10 @@ namespace ZensaNoLibrary
             set { SetValue(InkProperty, value); }
         }
 
-        public readonly DependencyProperty InkProperty = DependencyProperty.Register("Ink", typeof(string), typeof(FX), new PropertyMetadata(new PropertyChangedCallback(OnInkChanged)));
+        public static readonly DependencyProperty InkProperty = DependencyProperty.Register("Ink", typeof(string), typeof(FX), new PropertyMetadata(new PropertyChangedCallback(OnInkChanged)));
         /// <summary>
-        /// Each change to Ink wires fresh handlers and replaces the shared Presentor, so earlier
-        /// presenters stop receiving points. The value of Ink itself is never read.
+        /// Each change to Ink replaces the shared Presentor, so earlier presenters stop receiving
+        /// points; the handlers are wired once. The value of Ink itself is never read.
         /// </summary>
         private static void OnInkChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
@@ -75,12 +75,15 @@ namespace ZensaNoLibrary
                 // And we need to wire it up to work.
 
                 // Mouse down should create new strokes
+                fwEl.MouseLeftButtonDown -= new MouseButtonEventHandler(NewPresentor_MouseLeftButtonDown);
                 fwEl.MouseLeftButtonDown += new MouseButtonEventHandler(NewPresentor_MouseLeftButtonDown);
 
                 // Mouse move - add points to the stylus
+                fwEl.MouseMove -= new MouseEventHandler(NewPresentor_MouseMove);
                 fwEl.MouseMove += new MouseEventHandler(NewPresentor_MouseMove);
 
                 // Mouse up clears
+                fwEl.MouseLeftButtonUp -= new MouseButtonEventHandler(NewPresentor_MouseLeftButtonUp);
                 fwEl.MouseLeftButtonUp += new MouseButtonEventHandler(NewPresentor_MouseLeftButtonUp);
 
                 // Plop it in - only part of the "interface"
@@ -129,13 +132,17 @@ namespace ZensaNoLibrary
             DependencyProperty.RegisterAttached("CustomCursor", typeof(UIElement), typeof(FX), new PropertyMetadata(new PropertyChangedCallback(OnCursorChanged)));
         private static void OnCursorChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement fwEl = DpObj as FrameworkElement;
+            // Only a panel can hold the cursor's wrapper; on any other element the system pointer stays.
+            FrameworkElement fwEl = DpObj as Panel;
 
             if (fwEl != null)
             {
                 // The system pointer is hidden so only the custom visual shows over the element.
                 fwEl.Cursor = Cursors.None;
 				
+				fwEl.MouseEnter -=new MouseEventHandler(TheCursor_MouseEnter);
+				fwEl.MouseLeave -=new MouseEventHandler(TheCursor_MouseLeave);
+				fwEl.MouseMove -=new MouseEventHandler(TheCursor_MouseMove);
 				fwEl.MouseEnter +=new MouseEventHandler(TheCursor_MouseEnter);
 				fwEl.MouseLeave +=new MouseEventHandler(TheCursor_MouseLeave);
 				fwEl.MouseMove +=new MouseEventHandler(TheCursor_MouseMove);
@@ -160,7 +167,7 @@ namespace ZensaNoLibrary
             private static void TheCursor_MouseLeave(object sender, MouseEventArgs e)
             {
                 FrameworkElement fwEl = sender as FrameworkElement;
-                (fwEl as Grid).Children.Remove(ThisWrapper);
+                (fwEl as Panel).Children.Remove(ThisWrapper);
                 ThisWrapper.Children.Remove(TheCursor);
                 TheCursor = null;
                 ThisWrapper = null;
@@ -174,7 +181,7 @@ namespace ZensaNoLibrary
                 TheCursor = GetCustomCursor(fwEl);
                 ThisWrapper = new Canvas();
                 ThisWrapper.Children.Add(TheCursor);
-                (fwEl as Grid).Children.Add(ThisWrapper);
+                (fwEl as Panel).Children.Add(ThisWrapper);
 
                 //Set position right away...
                 Point ThePoint = e.GetPosition(fwEl);

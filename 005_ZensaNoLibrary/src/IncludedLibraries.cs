@@ -68,7 +68,8 @@ namespace ZensaNoLibrary
                 this.Children[i].Measure(new System.Windows.Size(AvailableSize.Width, AvailableSize.Height));
             }
 
-            return AvailableSize;
+            // An unbounded side asks for no space there, as layout takes no infinite size.
+            return new System.Windows.Size(double.IsInfinity(AvailableSize.Width) ? 0 : AvailableSize.Width, double.IsInfinity(AvailableSize.Height) ? 0 : AvailableSize.Height);
         }
 
         protected override System.Windows.Size ArrangeOverride(System.Windows.Size FinalSize)

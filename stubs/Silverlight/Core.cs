@@ -46,9 +46,11 @@ namespace System.Windows
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
-            // Registering the same name and owner again gives a new property; the newest is found by name.
+            // A name is registered once for an owner type; registering it again throws.
+            if (All.ContainsKey(ownerType.AssemblyQualifiedName + "." + name))
+                throw new ArgumentException("'" + name + "' property was already registered by '" + ownerType.Name + "'.");
             DependencyProperty dp = new DependencyProperty { Name = name, PropertyType = propertyType, Metadata = typeMetadata };
-            All[ownerType.FullName + "." + name] = dp;
+            All[ownerType.AssemblyQualifiedName + "." + name] = dp;
             return dp;
         }
 
@@ -72,7 +74,7 @@ namespace System.Windows
             {
                 DependencyProperty dp;
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-                if (All.TryGetValue(t.FullName + "." + name, out dp)) return dp;
+                if (All.TryGetValue(t.AssemblyQualifiedName + "." + name, out dp)) return dp;
             }
             return null;
         }

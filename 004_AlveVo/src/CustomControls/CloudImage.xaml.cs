@@ -15,11 +15,11 @@ namespace AlveVo.CustomControls
 
         // Using a DependencyProperty as the backing store for ImageSource.  This enables animation, styling, binding, etc...
 
-        public readonly DependencyProperty ImageSourceProperty =
+        public static readonly DependencyProperty ImageSourceProperty =
              DependencyProperty.Register("ImageSource", typeof(string), typeof(CloudImage),
                  new PropertyMetadata(new PropertyChangedCallback(OnImageSourceChanged)));
         // Using a DependencyProperty as the backing store for Link.  This enables animation, styling, binding, etc...
-        public readonly DependencyProperty LinkProperty =
+        public static readonly DependencyProperty LinkProperty =
              DependencyProperty.Register("Link", typeof(string), typeof(CloudImage),
                  new PropertyMetadata(new PropertyChangedCallback(OnLinkChanged)));
 

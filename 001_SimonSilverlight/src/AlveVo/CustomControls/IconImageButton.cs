@@ -17,7 +17,7 @@ namespace AlveVo.CustomControls
         /// Registered with a change callback, so setting HighLightImg in XAML or code immediately
         /// loads that picture into the back image.
         /// </summary>
-        public readonly System.Windows.DependencyProperty HighLightImgProperty = System.Windows.DependencyProperty.Register(
+        public static readonly System.Windows.DependencyProperty HighLightImgProperty = System.Windows.DependencyProperty.Register(
 
            "HighLightImg",                                        // name of the property
            typeof(string),                                    // type of the property
@@ -91,7 +91,7 @@ namespace AlveVo.CustomControls
 
 
          [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1007:UseGenericsWhereAppropriate", Justification = "Dependency property get/set must be this type.")]
-        public readonly System.Windows.DependencyProperty GreyImgProperty = System.Windows.DependencyProperty.Register(
+        public static readonly System.Windows.DependencyProperty GreyImgProperty = System.Windows.DependencyProperty.Register(
               "GreyImg",
               typeof(string),
               typeof(IconImageButton),
