@@ -47,10 +47,11 @@ namespace System.Windows
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             // A name is registered once for an owner type; registering it again throws.
-            if (All.ContainsKey(ownerType.AssemblyQualifiedName + "." + name))
+            string key = ownerType.AssemblyQualifiedName + "." + name;
+            if (All.ContainsKey(key))
                 throw new ArgumentException("'" + name + "' property was already registered by '" + ownerType.Name + "'.");
             DependencyProperty dp = new DependencyProperty { Name = name, PropertyType = propertyType, Metadata = typeMetadata };
-            All[ownerType.AssemblyQualifiedName + "." + name] = dp;
+            All[key] = dp;
             return dp;
         }
 
