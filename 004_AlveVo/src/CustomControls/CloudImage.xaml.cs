@@ -45,18 +45,18 @@ namespace AlveVo.CustomControls
         // This is the static method which will be called whenever 'ImageSource' is changed.
         private static void OnImageSourceChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement feMy = DpObj as FrameworkElement;
-            if (feMy != null)
+            FrameworkElement element = DpObj as FrameworkElement;
+            if (element != null)
             {
-                CloudImage cigCI = (CloudImage)feMy;
+                CloudImage control = (CloudImage)element;
 
                 // Looks up the XAML element by name. It has to exist and be an Image, or this line
                 // throws.
-                Image cipCIP = (Image)cigCI.FindName("CloudImageElement");
+                Image image = (Image)control.FindName("CloudImageElement");
 
                 // Relative and absolute addresses are both accepted. A null or malformed
                 // ImageSource throws from the Uri constructor.
-                cipCIP.Source = new BitmapImage(new Uri(cigCI.ImageSource, UriKind.RelativeOrAbsolute));
+                image.Source = new BitmapImage(new Uri(control.ImageSource, UriKind.RelativeOrAbsolute));
             }
         }
         #endregion
@@ -76,8 +76,8 @@ namespace AlveVo.CustomControls
         // This is the static method which will be called whenever 'Link' is changed.
         private static void OnLinkChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement feMy = DpObj as FrameworkElement;
-            if (feMy != null)
+            FrameworkElement element = DpObj as FrameworkElement;
+            if (element != null)
             {
             }
         }

@@ -45,17 +45,17 @@ namespace AlveVo.CustomControls
         // This is the static method which will be called whenever 'ImageSource' is changed.
         private static void OnImageSourceChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement feMy = DpObj as FrameworkElement;
-            if (feMy != null)
+            FrameworkElement element = DpObj as FrameworkElement;
+            if (element != null)
             {
-                CloudImageLocal cigCI = (CloudImageLocal)feMy;
+                CloudImageLocal control = (CloudImageLocal)element;
                 
                 // The XAML must name an Image "CloudImageElement", or this cast fails.
-                Image cipCIP = (Image)cigCI.FindName("CloudImageElement");
+                Image image = (Image)control.FindName("CloudImageElement");
 
                 // RelativeOrAbsolute accepts both a path inside the package and a full web
                 // address. A null ImageSource makes the Uri constructor throw.
-                cipCIP.Source = new BitmapImage(new Uri(cigCI.ImageSource, UriKind.RelativeOrAbsolute));
+                image.Source = new BitmapImage(new Uri(control.ImageSource, UriKind.RelativeOrAbsolute));
             }
         }
         #endregion
@@ -75,8 +75,8 @@ namespace AlveVo.CustomControls
         // This is the static method which will be called whenever 'Link' is changed.
         private static void OnLinkChanged(DependencyObject DpObj, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement feMy = DpObj as FrameworkElement;
-            if (feMy != null)
+            FrameworkElement element = DpObj as FrameworkElement;
+            if (element != null)
             {
             }
         }
