@@ -99,14 +99,14 @@ namespace IxdeTor
                     tmpStr = tmpStr.Split('>')[1];
                     tmpStr = tmpStr.Split('<')[0];
 
-                    int oldver;
+                    int newver;
                     int curver;
 
-                    oldver = int.Parse(tmpStr);
+                    newver = int.Parse(tmpStr);
                     curver = int.Parse(ThisVersion);
 
                     //only report if the new version is greater then the current version
-                    if (oldver > curver)
+                    if (newver > curver)
                     {
                         NewVersion.Visibility = Visibility.Visible;
                     }

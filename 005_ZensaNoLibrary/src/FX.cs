@@ -194,9 +194,9 @@ namespace ZensaNoLibrary
             return DpObj.GetValue(CustomCursorProperty) as UIElement;
         }
 
-        public static void SetCustomCursor(DependencyObject DpObj, UIElement Parent)
+        public static void SetCustomCursor(DependencyObject DpObj, UIElement CustomCursor)
         {
-            DpObj.SetValue(CustomCursorProperty, Parent);
+            DpObj.SetValue(CustomCursorProperty, CustomCursor);
         }
     }
 }
