@@ -204,8 +204,8 @@ namespace ZensaNo
                 {
                     // For the top eight entries, green is 136 down to 133.
                     c.G = (byte)(260 - i / 2);
-                    c.R = (byte)10;
-                    c.B = (byte)10;
+                    c.R = 10;
+                    c.B = 10;
                 }
                 map[i] = c;
             }
@@ -378,10 +378,10 @@ namespace ZensaNo
             double newY = scale.ScaleY < 0 ? xlat.Y - select.Height : xlat.Y;
             // These are fractions of the displayed image, 0 to 1. They map onto the current
             // complex range whatever the bitmap's pixel size is.
-            double rx = newX / (double)i.ActualWidth;
-            double ry = newY / (double)i.ActualHeight;
-            double rdx = select.Width / (double)i.ActualWidth;
-            double rdy = select.Height / (double)i.ActualHeight;
+            double rx = newX / i.ActualWidth;
+            double ry = newY / i.ActualHeight;
+            double rdx = select.Width / i.ActualWidth;
+            double rdy = select.Height / i.ActualHeight;
 
             _xmin = _xmin + xdelta * rx;
             _ymin = _ymin + ydelta * ry;

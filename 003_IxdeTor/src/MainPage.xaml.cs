@@ -153,7 +153,7 @@ namespace IxdeTor
                     ThisTagText.Text = TagsForTagCloud[i].Tag;
                     // Font size is 2 × Occurence + 4, capped at 24: an Occurence of 3 gives 10,
                     // and 10 or more gives 24.
-                    ThisTagText.FontSize = ((double.Parse(TagsForTagCloud[i].Occurence.ToString()) * 2) + 4);
+                    ThisTagText.FontSize = (TagsForTagCloud[i].Occurence * 2) + 4;
                     ThisTagText.Margin = new Thickness(5, 0, 5, 0);
                     if (ThisTagText.FontSize > 24)
                     {

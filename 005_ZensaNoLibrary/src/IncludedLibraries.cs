@@ -17,7 +17,7 @@ namespace ZensaNoLibrary
         {
             System.Windows.Browser.HtmlElement MyElement = System.Windows.Browser.HtmlPage.Document.CreateElement("script");
             MyElement.SetAttribute("type", "text/javascript");
-            ((System.Windows.Browser.ScriptObject)(MyElement)).SetProperty("text", JavaScript);
+            MyElement.SetProperty("text", JavaScript);
             System.Windows.Browser.HtmlPage.Document.DocumentElement.AppendChild(MyElement);
         }
     }

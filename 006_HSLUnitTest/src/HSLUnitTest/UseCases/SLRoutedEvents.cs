@@ -54,7 +54,7 @@ namespace HSLUnitTest.UseCases
             // The event is raised on this control and reaches OnHover only after OnLoaded has
             // attached it.
             this.tbFred.Text = "Clicked";
-            ((System.Windows.UIElement)this).RaiseEventEx(new ZensaNoLibrary.Eventing.RoutedEventArgsEx(HoverEnterEvent));
+            this.RaiseEventEx(new ZensaNoLibrary.Eventing.RoutedEventArgsEx(HoverEnterEvent));
         }
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
