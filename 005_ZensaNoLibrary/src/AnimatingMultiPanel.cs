@@ -20,7 +20,7 @@ namespace ZensaNoLibrary
             {
                 Child.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
             }
-            return new Size(double.IsInfinity(AvailableSize.Width) ? 0 : AvailableSize.Width, double.IsInfinity(AvailableSize.Height) ? 0 : AvailableSize.Height);
+            return FiniteSize(AvailableSize);
         }
 
         protected override Size ArrangeOverride(Size FinalSize)

@@ -19,6 +19,14 @@ namespace ZensaNoLibrary
 
         public event RoutedEventHandler AnimationCompleted;
 
+        /// <summary>
+        /// The size a panel asks for: an unbounded side asks for no space, as layout takes no infinite size.
+        /// </summary>
+        protected static Size FiniteSize(Size AvailableSize)
+        {
+            return new Size(double.IsInfinity(AvailableSize.Width) ? 0 : AvailableSize.Width, double.IsInfinity(AvailableSize.Height) ? 0 : AvailableSize.Height);
+        }
+
         protected void SetElementLocation(UIElement Element, Rect Location)
         {
             if (!_Current.ContainsKey(Element))

@@ -68,8 +68,7 @@ namespace ZensaNoLibrary
                 this.Children[i].Measure(new System.Windows.Size(AvailableSize.Width, AvailableSize.Height));
             }
 
-            // An unbounded side asks for no space there, as layout takes no infinite size.
-            return new System.Windows.Size(double.IsInfinity(AvailableSize.Width) ? 0 : AvailableSize.Width, double.IsInfinity(AvailableSize.Height) ? 0 : AvailableSize.Height);
+            return FiniteSize(AvailableSize);
         }
 
         protected override System.Windows.Size ArrangeOverride(System.Windows.Size FinalSize)
